@@ -1,0 +1,21 @@
+using UnityEngine;
+
+public class SpriteText : MonoBehaviour
+{
+	// Start is called before the first frame update
+	void Start()
+	{
+		Transform par = transform.parent;
+		Renderer par_rend = par.GetComponent<Renderer>();
+		Renderer rend = GetComponent<Renderer>();
+
+		// The label takes the parent's sorting layer and order, so the parent must have a
+		// Renderer.
+		rend.sortingLayerID = par_rend.sortingLayerID;
+		rend.sortingOrder = par_rend.sortingOrder;
+
+		Transform par_tr = par.transform;
+		TextMesh tr = GetComponent<TextMesh>();
+		Vector3 par_pos = par_tr.position;
+	}
+}
