@@ -3,8 +3,8 @@ using UnityEngine.UI;
 
 public class TextSpawner : MonoBehaviour
 {
-    Transform canvans;
-    GameObject text_pref;
+    public Transform canvans;
+    public GameObject text_pref;
 
     void Start () {
 
