@@ -162,7 +162,6 @@ namespace UnityEngine
     /// <summary>A real HTTP GET, made at once; without a network its error is set.</summary>
     public class WWW
     {
-        static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(5) };
         public string error { get; }
         public string text { get; }
         public bool isDone => true;
@@ -171,6 +170,7 @@ namespace UnityEngine
         {
             try
             {
+                using var client = new HttpClient { Timeout = TimeSpan.FromSeconds(5) };
                 HttpResponseMessage r = client.GetAsync(url).GetAwaiter().GetResult();
                 text = r.Content.ReadAsStringAsync().GetAwaiter().GetResult();
                 if (!r.IsSuccessStatusCode) error = (int)r.StatusCode + " " + r.ReasonPhrase;

@@ -1,6 +1,7 @@
 // Drives the program as a user does: the start's scenes on the stand-in, with typed commands.
 using System;
 using System.IO;
+using System.Linq;
 using StandIn;
 using UnityEngine;
 using Xunit;
@@ -20,6 +21,7 @@ static class Play
         File.Delete(PlayerPrefs.FilePath);
         UnityEngine.Random.InitState(seed);
         Time.timeScale = 1;
+        AudioListener.volume = 1;
         Engine.Load(0);
         Engine.Frame();
     }
@@ -39,4 +41,34 @@ static class Play
     }
 
     public static string Screen() => Do("show");
+
+    /// <summary>From the menu, a battle with the given presses of the setup page, then the start cards.</summary>
+    public static Game Battle(string page, params string[] setup)
+    {
+        Do(page == "VsAI" ? new[] { "press Single", "press VsAI" } : new[] { "press " + page });
+        Do(setup);
+        Do("press Start", "wait 1.5");
+        return Point;
+    }
+
+    public static Game Point => GameObject.Find("Point").GetComponent<Game>();
+
+    public static squad[] Squads(string tag) =>
+        GameObject.FindGameObjectsWithTag(tag).Select(o => o.GetComponent<squad>()).Where(s => s != null).ToArray();
+
+    public static Vector3 OnScreen(Vector3 world) => Camera.main.WorldToScreenPoint(world);
+
+    /// <summary>Touches the squad and pulls back away from the point, so that it charges at it.</summary>
+    public static void Charge(Component from, Vector3 at, float pull = 320)
+    {
+        Vector3 s = OnScreen(from.transform.position);
+        Vector3 d = (OnScreen(at) - s).normalized * pull;
+        Do($"drag {s.x:0} {s.y:0} {s.x - d.x:0} {s.y - d.y:0}");
+    }
+
+    public static void Touch(Component squad)
+    {
+        Vector3 s = OnScreen(squad.transform.position);
+        Do($"touch {s.x:0} {s.y:0}");
+    }
 }
