@@ -19,11 +19,7 @@ namespace GoogleMobileAds.Api
 
     public enum AdPosition { BottomLeft }
 
-    public class Reward : EventArgs
-    {
-        public string Type { get; set; }
-        public double Amount { get; set; }
-    }
+    public class Reward : EventArgs { }
 
     public class BannerView
     {
@@ -58,7 +54,7 @@ namespace GoogleMobileAds.Api
         {
             Console.WriteLine("[ad] rewarded video shown and watched");
             loaded = false;
-            OnAdRewarded?.Invoke(this, new Reward { Type = "card", Amount = 1 });
+            OnAdRewarded?.Invoke(this, new Reward());
         }
     }
 }

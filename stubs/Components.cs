@@ -72,22 +72,16 @@ namespace UnityEngine
     public class ParticleSystem : Component
     {
         public float startLifetime = 1f;
-        public MainModule main => new MainModule { system = this };
+        public MainModule main => new MainModule { startLifetime = new MinMaxCurve { constant = startLifetime } };
 
         public struct MainModule
         {
-            internal ParticleSystem system;
-            public MinMaxCurve startLifetime
-            {
-                get => new MinMaxCurve { constant = system.startLifetime };
-                set => system.startLifetime = value.constant;
-            }
+            public MinMaxCurve startLifetime { get; internal set; }
         }
 
         public struct MinMaxCurve
         {
             public float constant;
-            public static implicit operator MinMaxCurve(float constant) => new MinMaxCurve { constant = constant };
         }
     }
 
@@ -115,7 +109,6 @@ namespace UnityEngine
 
     public struct Touch
     {
-        public int fingerId;
         public Vector2 position, deltaPosition;
         public TouchPhase phase;
     }
@@ -163,8 +156,6 @@ namespace UnityEngine
     public class WWW
     {
         public string error { get; }
-        public string text { get; }
-        public bool isDone => true;
 
         public WWW(string url)
         {
@@ -172,7 +163,6 @@ namespace UnityEngine
             {
                 using var client = new HttpClient { Timeout = TimeSpan.FromSeconds(5) };
                 HttpResponseMessage r = client.GetAsync(url).GetAwaiter().GetResult();
-                text = r.Content.ReadAsStringAsync().GetAwaiter().GetResult();
                 if (!r.IsSuccessStatusCode) error = (int)r.StatusCode + " " + r.ReasonPhrase;
             }
             catch (Exception e) { error = e.Message; }

@@ -24,9 +24,6 @@ namespace StandIn
         static readonly List<Coroutine> coroutines = new List<Coroutine>();
         static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
 
-        /// <summary>Exceptions the scripts threw; like the engine, the run logs them and goes on.</summary>
-        public static int Errors { get; private set; }
-
         /// <summary>Registers the next scene of the build, in build order.</summary>
         public static void AddScene(string name, Action build) => scenes.Add((name, build));
 
@@ -129,11 +126,8 @@ namespace StandIn
             catch (TargetInvocationException e) { Report(e.InnerException); }
         }
 
-        static void Report(Exception e)
-        {
-            Errors++;
-            Console.Error.WriteLine(e);
-        }
+        /// <summary>Like the engine, the run logs a script's exception and goes on.</summary>
+        static void Report(Exception e) => Console.Error.WriteLine(e);
 
         internal static void Destroy(Object obj, float t)
         {
@@ -245,7 +239,6 @@ namespace UnityEngine
         public static float deltaTime { get; internal set; }
         public static float unscaledDeltaTime { get; internal set; }
         public static float timeScale { get; set; } = 1f;
-        public static float time => (float)StandIn.Engine.time;
     }
 }
 

@@ -21,7 +21,7 @@ namespace UnityEngine
         }
         public static bool operator !=(Object a, Object b) => !(a == b);
         public static implicit operator bool(Object o) => o != null;
-        public override bool Equals(object o) => o is Object u ? this == u : o == null && destroyed;
+        public override bool Equals(object o) => o is Object u && this == u;
         public override int GetHashCode() => base.GetHashCode();
         public override string ToString() => name + " (" + GetType().Name + ")";
 
@@ -31,33 +31,27 @@ namespace UnityEngine
             GameObject go = obj as GameObject ?? (obj as Component)?.gameObject;
             go.transform.root.gameObject.kept = true;
         }
-        public static T Instantiate<T>(T original) where T : Object
-            => Instantiate(original, OwnerOf(original).transform.position, OwnerOf(original).transform.rotation);
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
         {
-            GameObject source = OwnerOf(original);
+            GameObject source = original as GameObject ?? ((Component)(Object)original).gameObject;
             GameObject clone = Cloner.Clone(source, position, rotation);
             if (original is GameObject) return clone as T;
             return clone.components[source.components.IndexOf(original as Component)] as T;
         }
-        static GameObject OwnerOf(Object o) => o as GameObject ?? ((Component)o).gameObject;
     }
 
     public sealed class GameObject : Object
     {
         internal readonly List<Component> components = new List<Component>();
         internal bool activeSelf = true, kept, prefab;
-        string _name;
         public Transform transform { get; }
         public string tag { get; set; } = "Untagged";
         public int layer { get; set; }
-        public override string name { get => _name; set => _name = value; }
         public GameObject gameObject => this;
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name)
         {
-            _name = name;
+            this.name = name;
             transform = new RectTransform { gameObject = this };
             components.Add(transform);
             Engine.objects.Add(this);
@@ -75,7 +69,6 @@ namespace UnityEngine
         }
 
         public T GetComponent<T>() => (T)(object)components.FirstOrDefault(c => c is T && !c.destroyed);
-        public Component GetComponent(Type t) => components.FirstOrDefault(c => t.IsInstanceOfType(c) && !c.destroyed);
         public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
         public Component AddComponent(Type t)
         {
@@ -143,7 +136,6 @@ namespace UnityEngine
         public Quaternion rotation { get => localRotation; set => localRotation = value; }
         public Transform root => _parent == null ? this : _parent.root;
         public int childCount => children.Count;
-        public Transform GetChild(int index) => children[index];
         public Transform parent { get => _parent; set => SetParent(value); }
 
         public void SetParent(Transform p, bool worldPositionStays = true)

@@ -61,8 +61,6 @@ namespace UnityEngine
     {
         public Collider2D collider { get; internal set; }
         public float distance { get; internal set; }
-        public Vector2 point { get; internal set; }
-        public Transform transform => collider.transform;
         public static implicit operator bool(RaycastHit2D hit) => hit.collider != null;
     }
 
@@ -71,14 +69,10 @@ namespace UnityEngine
         static readonly HashSet<(int, int)> ignoredLayers = new HashSet<(int, int)>();
         internal static readonly HashSet<(CircleCollider2D, CircleCollider2D)> contacts = new HashSet<(CircleCollider2D, CircleCollider2D)>();
 
-        public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
+        public static void IgnoreLayerCollision(int layer1, int layer2)
         {
-            if (ignore)
-            {
-                ignoredLayers.Add((layer1, layer2));
-                ignoredLayers.Add((layer2, layer1));
-            }
-            else ignoredLayers.RemoveWhere(p => p == (layer1, layer2) || p == (layer2, layer1));
+            ignoredLayers.Add((layer1, layer2));
+            ignoredLayers.Add((layer2, layer1));
         }
 
         static List<CircleCollider2D> Colliders() =>
@@ -103,7 +97,7 @@ namespace UnityEngine
                     if (d.sqrMagnitude == 0 || b > 0 || disc < 0) continue;
                     t = -b - (float)Math.Sqrt(disc);
                 }
-                if (t <= distance && t < best.distance) best = new RaycastHit2D { collider = c, distance = t, point = origin + d * t };
+                if (t <= distance && t < best.distance) best = new RaycastHit2D { collider = c, distance = t };
             }
             return best.collider == null ? default : best;
         }

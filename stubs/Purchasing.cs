@@ -5,8 +5,8 @@ using System.Linq;
 
 namespace UnityEngine.Purchasing
 {
-    public enum ProductType { Consumable, NonConsumable, Subscription }
-    public enum PurchaseProcessingResult { Complete, Pending }
+    public enum ProductType { NonConsumable }
+    public enum PurchaseProcessingResult { Complete }
 
     public class Product
     {
@@ -20,10 +20,7 @@ namespace UnityEngine.Purchasing
         public Product WithID(string id) => all.FirstOrDefault(p => p.id == id);
     }
 
-    public class PurchaseEventArgs
-    {
-        public Product purchasedProduct { get; internal set; }
-    }
+    public class PurchaseEventArgs { }
 
     public interface IStoreController
     {
@@ -73,9 +70,8 @@ namespace UnityEngine.Purchasing
         public static void CompletePurchase(string id)
         {
             paid.Add(id);
-            Product p = store.products.WithID(id);
-            p.hasReceipt = true;
-            listener.ProcessPurchase(new PurchaseEventArgs { purchasedProduct = p });
+            store.products.WithID(id).hasReceipt = true;
+            listener.ProcessPurchase(new PurchaseEventArgs());
         }
 
         class Store : IStoreController, IExtensionProvider

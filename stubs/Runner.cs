@@ -70,19 +70,19 @@ namespace StandIn
 
         static bool Numbers(float[] n, int count) => n.Length == count && n.All(f => !float.IsNaN(f));
 
-        static Touch Finger(int id, Vector2 at, Vector2 delta, TouchPhase phase) =>
-            new Touch { fingerId = id, position = at, deltaPosition = delta, phase = phase };
+        static Touch Finger(Vector2 at, Vector2 delta, TouchPhase phase) =>
+            new Touch { position = at, deltaPosition = delta, phase = phase };
 
         static void Drag(Vector2 from, Vector2 to, int moves)
         {
-            Input.Feed(new[] { Finger(0, from, Vector2.zero, TouchPhase.Began) });
+            Input.Feed(new[] { Finger(from, Vector2.zero, TouchPhase.Began) });
             Engine.Frame();
             for (int i = 1; i <= moves; i++)
             {
-                Input.Feed(new[] { Finger(0, from + (to - from) * ((float)i / moves), (to - from) / moves, TouchPhase.Moved) });
+                Input.Feed(new[] { Finger(from + (to - from) * ((float)i / moves), (to - from) / moves, TouchPhase.Moved) });
                 Engine.Frame();
             }
-            Input.Feed(new[] { Finger(0, to, Vector2.zero, TouchPhase.Ended) });
+            Input.Feed(new[] { Finger(to, Vector2.zero, TouchPhase.Ended) });
             Engine.Frame();
         }
 
@@ -90,16 +90,16 @@ namespace StandIn
         {
             var center = new Vector2(Screen.width / 2f, Screen.height / 2f);
             var side = new Vector2(200, 0);
-            Input.Feed(new[] { Finger(0, center - side, Vector2.zero, TouchPhase.Began), Finger(1, center + side, Vector2.zero, TouchPhase.Began) });
+            Input.Feed(new[] { Finger(center - side, Vector2.zero, TouchPhase.Began), Finger(center + side, Vector2.zero, TouchPhase.Began) });
             Engine.Frame();
             const int moves = 10;
             Vector2 step = new Vector2(d / 2 / moves, 0);
             for (int i = 1; i <= moves; i++)
             {
-                Input.Feed(new[] { Finger(0, center - side - step * i, -step, TouchPhase.Moved), Finger(1, center + side + step * i, step, TouchPhase.Moved) });
+                Input.Feed(new[] { Finger(center - side - step * i, -step, TouchPhase.Moved), Finger(center + side + step * i, step, TouchPhase.Moved) });
                 Engine.Frame();
             }
-            Input.Feed(new[] { Finger(0, center - side - step * moves, Vector2.zero, TouchPhase.Ended), Finger(1, center + side + step * moves, Vector2.zero, TouchPhase.Ended) });
+            Input.Feed(new[] { Finger(center - side - step * moves, Vector2.zero, TouchPhase.Ended), Finger(center + side + step * moves, Vector2.zero, TouchPhase.Ended) });
             Engine.Frame();
         }
 
