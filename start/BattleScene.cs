@@ -25,6 +25,7 @@ static class BattleScene
         ground.size = new Vector2(28, 16);
         GameObject stone = Runner.Prefab(Obj("CardStone"));
         Draw(stone, "card_stone");
+        Caption(stone, "card stone");
         Circle(stone, 1, true);
         Add<CardStone>(stone).Cards_add_sprite = Fading("card_gained", 1, true);
         Add<DestroyDecor>(stone).rangeSqr = 9;
@@ -40,6 +41,7 @@ static class BattleScene
             GameObject prop = Obj("Rock", grass.transform, 0, y);
             prop.tag = "Obstacle";
             Draw(prop, "rock");
+            Caption(prop, "rock");
             Circle(prop, 2);
         }
         Obj("Dies");
@@ -142,6 +144,7 @@ static class BattleScene
                 GameObject camp = Obj("Camp", null, 22, y);
                 camp.tag = "Target";
                 Draw(camp, "camp");
+                Caption(camp, "camp");
                 Circle(camp, 1.5f);
                 Add<Target>(camp);
             }

@@ -53,6 +53,9 @@ static class Build
         return r;
     }
 
+    /// <summary>A text label on a placeholder, so that the screen shows where it is.</summary>
+    public static void Caption(GameObject go, string text) => Add<TextMesh>(Obj("label", go.transform)).text = text;
+
     public static CircleCollider2D Circle(GameObject go, float radius, bool trigger = false)
     {
         CircleCollider2D c = Add<CircleCollider2D>(go);

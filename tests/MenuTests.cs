@@ -143,7 +143,7 @@ public class MenuTests
             {
                 using TcpClient c = await proxy.AcceptTcpClientAsync();
                 NetworkStream s = c.GetStream();
-                await s.ReadAsync(new byte[4096]);
+                int read = await s.ReadAsync(new byte[4096]);
                 await s.WriteAsync(System.Text.Encoding.ASCII.GetBytes("HTTP/1.1 200 OK\r\nContent-Length: 2\r\nConnection: close\r\n\r\nok"));
             }
         });
