@@ -79,12 +79,13 @@ namespace StandIn
 
         internal static bool NextFrameHasFixedStep => fixedAccumulator + FrameTime * Time.timeScale >= 0.02 - 1e-6;
 
-        static IEnumerable<MonoBehaviour> Live() =>
-            objects.Where(o => o.Live).SelectMany(o => o.components).OfType<MonoBehaviour>().Where(c => !c.destroyed).ToList();
+        /// <summary>The components of a type on the live objects, in the order the objects were made.</summary>
+        internal static List<T> Live<T>() =>
+            objects.Where(o => o.Live).SelectMany(o => o.components).OfType<T>().Where(c => !((Component)(object)c).destroyed).ToList();
 
         static void Starts()
         {
-            foreach (MonoBehaviour mb in Live().Where(m => m.awoken && !m.started))
+            foreach (MonoBehaviour mb in Live<MonoBehaviour>().Where(m => m.awoken && !m.started))
             {
                 mb.started = true;
                 if (!mb.destroyed) Call(mb, "Start");
@@ -93,7 +94,7 @@ namespace StandIn
 
         static void Each(string method)
         {
-            foreach (MonoBehaviour mb in Live())
+            foreach (MonoBehaviour mb in Live<MonoBehaviour>())
                 if (mb.started && !mb.destroyed && mb.gameObject.Live) Call(mb, method);
         }
 

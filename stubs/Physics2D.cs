@@ -75,18 +75,15 @@ namespace UnityEngine
             ignoredLayers.Add((layer2, layer1));
         }
 
-        static List<CircleCollider2D> Colliders() =>
-            Engine.objects.Where(o => o.Live).SelectMany(o => o.components).OfType<CircleCollider2D>().Where(c => !c.destroyed).ToList();
-
         public static Collider2D[] OverlapCircleAll(Vector2 point, float radius) =>
-            Colliders().Where(c => Vector2.Distance(c.center, point) < radius + c.radius).ToArray<Collider2D>();
+            Engine.Live<CircleCollider2D>().Where(c => Vector2.Distance(c.center, point) < radius + c.radius).ToArray<Collider2D>();
 
         /// <summary>The nearest circle along the ray within distance; a zero direction gives the circle holding the origin.</summary>
         public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance = Mathf.Infinity)
         {
             var best = new RaycastHit2D { distance = float.MaxValue };
             Vector2 d = direction.normalized;
-            foreach (CircleCollider2D c in Colliders())
+            foreach (CircleCollider2D c in Engine.Live<CircleCollider2D>())
             {
                 Vector2 m = origin - c.center;
                 float t;
@@ -104,14 +101,14 @@ namespace UnityEngine
 
         internal static void Step(float dt)
         {
-            foreach (Rigidbody2D rb in Engine.objects.Where(o => o.Live).SelectMany(o => o.components).OfType<Rigidbody2D>().ToList())
+            foreach (Rigidbody2D rb in Engine.Live<Rigidbody2D>())
             {
                 if (rb.sleeping) continue;
                 rb.velocity = (rb.velocity + rb.force / rb.mass * dt) / (1 + rb.drag * dt);
                 rb.force = Vector2.zero;
                 rb.transform.position += (Vector3)(rb.velocity * dt);
             }
-            List<CircleCollider2D> all = Colliders();
+            List<CircleCollider2D> all = Engine.Live<CircleCollider2D>();
             var events = new List<Action>();
             contacts.RemoveWhere(p => !all.Contains(p.Item1) || !all.Contains(p.Item2));
             for (int i = 0; i < all.Count; i++)
