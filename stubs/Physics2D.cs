@@ -67,6 +67,7 @@ namespace UnityEngine
     public static class Physics2D
     {
         static readonly HashSet<(int, int)> ignoredLayers = new HashSet<(int, int)>();
+        const float ContactOffset = 0.01f; // the engine's default: bodies this close stay in contact
         internal static readonly HashSet<(CircleCollider2D, CircleCollider2D)> contacts = new HashSet<(CircleCollider2D, CircleCollider2D)>();
 
         public static void IgnoreLayerCollision(int layer1, int layer2)
@@ -124,11 +125,12 @@ namespace UnityEngine
             if (ignoredLayers.Contains((a.gameObject.layer, b.gameObject.layer))) return;
             Vector2 delta = b.center - a.center;
             float dist = delta.magnitude, overlap = a.radius + b.radius - dist;
-            if (overlap <= 0)
+            if (overlap <= -ContactOffset)
             {
                 contacts.Remove((a, b));
                 return;
             }
+            if (overlap <= 0) return; // touching within the offset: the contact lasts, nothing to push
             if (contacts.Add((a, b)))
             {
                 if (a.isTrigger || b.isTrigger)

@@ -55,16 +55,36 @@ public class BattleTests
     }
 
     [Fact]
-    public void DefenceRaisesShieldsOnTheSquadAndItsSpearmenNeighbours()
+    public void DefenceRaisesShieldsOnTheSquadAndItsSpearmenNeighboursAndTheShieldTakesTheHit()
     {
-        Begin(nameof(DefenceRaisesShieldsOnTheSquadAndItsSpearmenNeighbours));
-        Game g = Battle("Battle1v1", "press PlAdd1", "press PlAdd1", "press EnAdd0");
+        Begin(nameof(DefenceRaisesShieldsOnTheSquadAndItsSpearmenNeighboursAndTheShieldTakesTheHit));
+        Game g = Battle("Battle1v1", "press PlAdd0", "press PlAdd1", "press PlAdd1", "press PlAdd1",
+            "press EnAdd0", "press EnAdd0", "press EnAdd1", "press EnAdd1");
+        squad[] red = Squads("Player").OrderByDescending(s => s.transform.position.y).ToArray();
+        Assert.Equal(new[] { 2, 1, 2, 2 }, red.Select(s => s.type));
         Do("press Defence");
-        Touch(Squads("Player")[0]);
-        Assert.All(Squads("Player"), s => Assert.True(s.shield));
+        Touch(red[1]);
+        Assert.True(red[1].shield && !red[0].shield && !red[2].shield);
         Do("wait 1.5", "press Attack");
         Assert.True(g.Can_attack && !g.Can_defecne);
         Assert.Contains("Turn: 2/3", Screen());
+        Do("press Defence");
+        Touch(red[3]);
+        Assert.True(red[2].shield && red[3].shield && !red[0].shield);
+        Do("wait 1.5");
+        Touch(red[0]);
+        Do("wait 1.5");
+        Assert.Contains("SideBanner: banner_blue", Screen());
+
+        squad[] blue = Squads("Enemy").Where(s => s.type == 1).OrderByDescending(s => s.transform.position.y).ToArray();
+        Charge(blue[0], red[1].transform.position);
+        Do("wait 4");
+        Assert.Equal(20, red[1].count);
+        Assert.False(red[1].shield);
+        Charge(blue[1], red[2].transform.position);
+        Do("wait 4");
+        Assert.Equal(20, red[2].count);
+        Assert.True(blue[1].count < 20);
     }
 
     [Fact]
