@@ -239,7 +239,7 @@ static class BattleScene
             s.start_count = type == 3 ? 10 : 20;
             s.max_count = s.start_count + 10;
             s.start_count_retreat = type == 3 ? 3 : 5;
-            s.speed = type == 1 ? 1.1f : type == 2 ? 1.06f : 1.2f;
+            s.speed = type == 1 ? 1.1f : type == 2 ? 1.06f : 1.15f;
             s.start_range = 5;
             s.start_scale_radius = 0.06f;
             s.special_dist_chek = 20;

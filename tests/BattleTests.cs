@@ -121,6 +121,13 @@ public class BattleTests
         Assert.Contains("Turn: 3/3", Screen());
         Assert.Contains("SideBanner: banner_red", Screen());
         Assert.True(Squads("Enemy").Any(s => s.shield) || !Squads("Enemy").Select(s => s.transform.position).SequenceEqual(before));
+
+        // Cavalry aiming at a squad: its gathering radius must not pass its path check.
+        Begin(nameof(TheComputerPlaysItsThreeMovesAndHandsTheTurnBack));
+        Battle("VsAI", "press PlAdd0", "press EnAdd2");
+        Do("drag 630 630 950 630", "wait 3", "drag 0 630 -180 630", "wait 3", "press Defence", "touch 330 630", "wait 30");
+        Assert.Contains("Turn: 3/3", Screen());
+        Assert.Contains("SideBanner: banner_red", Screen());
     }
 
     [Fact]
