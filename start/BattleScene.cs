@@ -127,9 +127,9 @@ static class BattleScene
             parts.Place(true, 2, -14, -3);
             parts.Place(false, 1, 14, 3);
             parts.Place(false, 2, 14, -3);
-            GameObject tut = Obj("tut");
+            GameObject tut = Obj("tut", c);
             TextSpawner hint = Add<TextSpawner>(tut);
-            hint.canvans = c;
+            hint.canvans = tut.transform;
             hint.text_pref = Runner.Prefab(Obj("Hint"));
             Add<Text>(hint.text_pref).text = "Touch a red squad, drag back and let go to charge.";
         }

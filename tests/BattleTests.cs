@@ -331,6 +331,9 @@ public class BattleTests
         Assert.Equal(0, GameObject.Find("Dies").transform.childCount);
 
         Do("press Pause", "press Exit", "wait 2.5", "press Single", "press Level1", "wait 1.5");
-        Assert.Contains("text Canvas/Hint(Clone): Touch a red squad", Screen());
+        Assert.Contains("text Canvas/tut/Hint(Clone): Touch a red squad", Screen());
+        Do("drag 540 630 220 630", "wait 4");
+        Assert.Contains("Turn: 2/3", Screen());
+        Assert.DoesNotContain("Hint(Clone)", Screen());
     }
 }
