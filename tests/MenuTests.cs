@@ -1,3 +1,4 @@
+using System.Linq;
 using System.IO;
 using System.Net;
 using System.Net.Http;
@@ -68,7 +69,9 @@ public class MenuTests
     public void RandomBattleHasRandomArmiesPositionsAndProps()
     {
         Begin(nameof(RandomBattleHasRandomArmiesPositionsAndProps));
-        Do("press Single", "press RandomBattle", "wait 1");
+        Do("press Battle1v1");
+        Do(Enumerable.Repeat("press PlAdd2", 12).ToArray());
+        Do("press Back", "press Single", "press RandomBattle", "wait 1");
         Assert.Equal(2, SceneManager.GetActiveScene().buildIndex);
         Assert.InRange(Squads("Player").Length, 5, 8);
         Assert.InRange(Squads("Enemy").Length, 5, 10);

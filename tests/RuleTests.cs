@@ -20,9 +20,9 @@ public class RuleTests
     [InlineData(3, 3, 3)]   // cavalry against cavalry at 0.3
     [InlineData(1, 2, 10)]  // infantry beats spearmen
     [InlineData(2, 1, 7)]
-    [InlineData(2, 3, 4)]   // 0.2, and the larger squad's bonus
+    [InlineData(2, 3, 3)]   // 0.2, and the larger squad's bonus of (1 - 10 / 20) / 3.9
     [InlineData(3, 2, 10)]  // cavalry beats spearmen
-    [InlineData(1, 3, 3)]   // 0.05, and the larger squad's bonus of 1/3.9
+    [InlineData(1, 3, 1)]   // 0.05, and the same bonus
     [InlineData(3, 1, 13)]
     public void ClashLossesFollowTheTypeMatchups(int attacker, int target, int losses)
     {

@@ -132,9 +132,7 @@ public class menu : MonoBehaviour {
         part_1v1_int_pl[1] = UnityEngine.Random.Range(0, count_els + 1);
         count_els -= part_1v1_int_pl[1];
 
-        if (count_els > 0) {
-            part_1v1_int_pl[2] = count_els;
-        }
+        part_1v1_int_pl[2] = count_els;
 
         PlayerPrefs.SetInt("RandomBigProps", 1);
         PlayerPrefs.SetInt("RandomPos", 1);

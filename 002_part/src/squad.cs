@@ -991,10 +991,10 @@ public class squad : MonoBehaviour
             // The larger squad gets a bonus of up to 1/3.9 on the damage it deals, computed from
             // the head-count ratio.
             if (count > deb_count)
-            { deb_def = deb_def + ((float)1 - deb_count / count) / (3.9f); }
+            { deb_def = deb_def + ((float)1 - (float)deb_count / count) / (3.9f); }
             else if (count < deb_count)
             {
-                deb_damag = deb_damag + ((float)1 - count / deb_count) / (3.9f);
+                deb_damag = deb_damag + ((float)1 - (float)count / deb_count) / (3.9f);
             }
             // Normal hit: e.g. force 1, deb_def 0.5, buff_attack 1 gives 5 target losses; this
             // squad's losses are roughly 6 to 10 times deb_damag, reduced by the target's
