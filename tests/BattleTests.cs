@@ -7,7 +7,6 @@ using static Play;
 /// <summary>The battle's jobs (scenes 1 to 5).</summary>
 public class BattleTests
 {
-    static Cards Hand => GameObject.Find("Cards").GetComponent<Cards>();
     static int Thrown => GameObject.FindGameObjectsWithTag("Untagged").Count(o => o.GetComponent<Throw>() != null);
 
     [Fact]

@@ -1,4 +1,3 @@
-using System.Linq;
 using System.IO;
 using System.Net;
 using System.Net.Http;
@@ -70,7 +69,7 @@ public class MenuTests
     {
         Begin(nameof(RandomBattleHasRandomArmiesPositionsAndProps));
         Do("press Battle1v1");
-        Do(Enumerable.Repeat("press PlAdd2", 12).ToArray());
+        for (int i = 0; i < 12; i++) Do("press PlAdd2");
         Do("press Back", "press Single", "press RandomBattle", "wait 1");
         Assert.Equal(2, SceneManager.GetActiveScene().buildIndex);
         Assert.InRange(Squads("Player").Length, 5, 8);

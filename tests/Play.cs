@@ -53,6 +53,8 @@ static class Play
 
     public static Game Point => GameObject.Find("Point").GetComponent<Game>();
 
+    public static Cards Hand => GameObject.Find("Cards").GetComponent<Cards>();
+
     public static squad[] Squads(string tag) =>
         GameObject.FindGameObjectsWithTag(tag).Select(o => o.GetComponent<squad>()).Where(s => s != null).ToArray();
 

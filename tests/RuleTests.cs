@@ -76,7 +76,7 @@ public class RuleTests
         squad blue = Squads("Enemy")[0];
         blue.Delete(blue.count - blue.start_count_retreat);
         Assert.Equal(100, Point.Score);
-        Assert.NotEqual(0, GameObject.Find("Cards").GetComponent<Cards>().Cards_3_Now[2]);
+        Assert.NotEqual(0, Hand.Cards_3_Now[2]);
     }
 
     [Fact]
@@ -168,18 +168,17 @@ public class RuleTests
     public void TheHandFillsItsFirstFreeSlotAndDropsACardWhenFull()
     {
         Pair(nameof(TheHandFillsItsFirstFreeSlotAndDropsACardWhenFull), 1, 1);
-        Cards hand = GameObject.Find("Cards").GetComponent<Cards>();
-        hand.Cards_3_Now[0] = 0;
-        hand.AddCard(7);
-        Assert.Equal(new[] { 7, 3, 0 }, hand.Cards_3_Now);
-        hand.AddCard(5);
-        hand.AddCard(6);
-        hand.AddCardRandom();
-        Assert.Equal(new[] { 7, 3, 5 }, hand.Cards_3_Now);
+        Hand.Cards_3_Now[0] = 0;
+        Hand.AddCard(7);
+        Assert.Equal(new[] { 7, 3, 0 }, Hand.Cards_3_Now);
+        Hand.AddCard(5);
+        Hand.AddCard(6);
+        Hand.AddCardRandom();
+        Assert.Equal(new[] { 7, 3, 5 }, Hand.Cards_3_Now);
         Do("press Cards", "press Card1", "press Card1");
-        Assert.False(hand.Sel);
+        Assert.False(Hand.Sel);
         Do("press Card2");
-        Assert.Equal(2, hand.Cards_sel);
+        Assert.Equal(2, Hand.Cards_sel);
         Assert.Contains("Volley", Screen());
     }
 
