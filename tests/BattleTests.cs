@@ -1,4 +1,6 @@
+using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -127,6 +129,33 @@ public class BattleTests
         Do("drag 630 630 950 630", "wait 3", "drag 0 630 -180 630", "wait 3", "press Defence", "touch 330 630", "wait 30");
         Assert.Contains("Turn: 3/3", Screen());
         Assert.Contains("SideBanner: banner_red", Screen());
+
+        // An attack checks each target in turn, and goes for one out of reach; a detour blocked all round passes the turn.
+        Begin(nameof(TheComputerPlaysItsThreeMovesAndHandsTheTurnBack));
+        Game g2 = Battle("VsAI", "press PlAdd0", "press PlAdd0", "press EnAdd0");
+        squad far = Squads("Player")[0], near = Squads("Player")[1], blue = Squads("Enemy")[0];
+        far.transform.position = new Vector3(-40, 3, 0);
+        var targets = (List<GameObject>)typeof(Game).GetField("Targets", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(g2);
+        targets.Add(far.gameObject);
+        Vector3 from = blue.transform.position;
+        g2.StartCoroutine(g2.AI_Attack(blue));
+        Do("wait 1.5");
+        Assert.True(blue.transform.position.x < from.x - 0.5f);
+        Do("wait 3");
+        targets.Add(near.gameObject);
+        blue.transform.position = from;
+        int turn = g2.turn_count;
+        g2.StartCoroutine(g2.AI_Attack(blue));
+        Do("wait 1");
+        Assert.True(blue.active_col && g2.turn_count == turn);
+        Do("wait 3");
+        GameObject rock = GameObject.Find("Rock");
+        for (int i = 0; i < 12; i++)
+            Object.Instantiate(rock, blue.transform.position + 7 * new Vector3((float)System.Math.Cos(i * 0.5236), (float)System.Math.Sin(i * 0.5236), 0), Quaternion.identity);
+        turn = g2.turn_count;
+        g2.StartCoroutine(g2.AI_Go(blue, far.transform.position));
+        Do("wait 1");
+        Assert.NotEqual(turn, g2.turn_count);
     }
 
     [Fact]
@@ -206,10 +235,11 @@ public class BattleTests
 
         Hand.AddCard(5);
         Do("wait 2", "press Cards", "press Card2");
-        int before = blue.count + archers.count;
+        archers.transform.position = blue.transform.position + new Vector3(0, 7, 0);
+        int[] before = { blue.count, archers.count };
         Touch(red);
         Do("wait 0.1");
-        Assert.True(blue.count + archers.count < before);
+        Assert.Equal(1, new[] { blue.count, archers.count }.Zip(before).Count(c => c.First < c.Second));
         Assert.False(red.thow_deff);
     }
 
@@ -266,6 +296,19 @@ public class BattleTests
         Charge(infantry, blue.transform.position);
         Do("wait 3");
         Assert.Equal(21, spearmen.count);
+
+        // Eagerness counter-charges the first of two squads in reach, not both at once.
+        Begin(nameof(EagernessCounterChargesAndRegrowthAddsASoldierAtTurnEnd));
+        Battle("Battle1v1", "press PlAdd0", "press EnAdd0", "press EnAdd0");
+        squad red = Squads("Player")[0];
+        squad[] two = Squads("Enemy");
+        red.transform.position = new Vector3(0, 0, 0);
+        two[0].transform.position = new Vector3(0, 7.5f, 0);
+        two[1].transform.position = new Vector3(0, -7.5f, 0);
+        red.CardsEff(6);
+        red.EndTurnCheck();
+        Do("wait 0.5");
+        Assert.True(System.Math.Abs(red.transform.position.y) > 0.5f);
     }
 
     [Fact]

@@ -724,16 +724,15 @@ public class Game : MonoBehaviour
                     else
                     {
                         print(" спереди препятсвие - обход");
-                        //объезд препятсивя
-                        StartCoroutine(AI_Go(Squad, obstacle.transform.position));
+                        //объезд препятсивя; with nothing in the way the target is out of reach, so go towards it
+                        StartCoroutine(AI_Go(Squad, (obstacle != null ? obstacle : Targets[i]).transform.position));
                         break;
                     }
                 }
                 else
                 {
                     print("Якась херня");
-                    NextTurn();
-                    break;
+                    continue;
                 }
             }
         }
@@ -1020,7 +1019,7 @@ public class Game : MonoBehaviour
                                 break;
                             }
                         }
-                        if (scl > 9)
+                        if (scl >= 9)
                         {
                             print("пропущенный ход");
                             NextTurn();

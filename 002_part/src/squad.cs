@@ -179,6 +179,7 @@ public class squad : MonoBehaviour
                             Destroy(Spawned_area);
                         }
                         thow_deff = false;
+                        break;
                     }
                 }
                 else
@@ -198,6 +199,7 @@ public class squad : MonoBehaviour
                             Destroy(Spawned_area);
                         }
                         thow_deff = false;
+                        break;
                     }
                 }
             }
@@ -394,8 +396,8 @@ public class squad : MonoBehaviour
         }
     }
     /// <summary>
-    /// Run at turn end: card 6 (eagerness) and type 4 squads counter-charge any opposing squad
-    /// within 8.3, and type 5 squads volley at one within 20.
+    /// Run at turn end: card 6 (eagerness) and type 4 squads counter-charge the first opposing
+    /// squad within 8.3, and type 5 squads volley at one within 20.
     /// </summary>
     public void EndTurnCheck()
     {
@@ -435,6 +437,7 @@ public class squad : MonoBehaviour
                             baff_cards.gameObject.SetActive(false);
                             gameObject.name = "Squad_" + name;
                         }
+                        break;
                     }
                 }
                 else
@@ -461,6 +464,7 @@ public class squad : MonoBehaviour
                             baff_cards.gameObject.SetActive(false);
                             gameObject.name = "Squad_" + name;
                         }
+                        break;
                     }
                 }
             }
