@@ -182,6 +182,9 @@ public class Cards : MonoBehaviour {
     {
         Cards_Obj_str.SetActive(false);
         Cards_3_GUI.Play("Show");
+        if (Sel) {
+            RectTransform Sel_transform = Cards_GUI[Cards_sel].rectTransform;
+            Sel_transform.position = Sel_transform.position - new Vector3(0, 15, 0); }
         Cards_sel = 0;
         Sel = false;
     }

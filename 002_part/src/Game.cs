@@ -635,7 +635,7 @@ public class Game : MonoBehaviour
                     if (ob != null && ob.tag == "Player")
                     {
                         squad ob_s = ob.GetComponent<squad>();
-                        if (ob_s.type == 3 && ob_s.type == 1)
+                        if (ob_s.type == 3 || ob_s.type == 1)
                         {
                             float force = 0.5f;
 
@@ -850,7 +850,7 @@ public class Game : MonoBehaviour
             }
         }
 
-        if (obstacle == null || obstacle.tag == "Untagged" || dist_need == false)
+        if (obstacle == null || (obstacle.tag != "Enemy" && obstacle.tag != "Player"))
         {
             //подходящего противника не оказалось либо ничего нету за спиной
             int x_set = 1;

@@ -14,7 +14,7 @@ public class leaderboard : MonoBehaviour {
         PlayGamesPlatform.Activate();
         Social.localUser.Authenticate((bool success1) => {
             Social.ReportScore(PlayerPrefs.GetInt("best"), "YOUR_LEADERBOARD_ID", (bool success) => { });
+            Social.ShowLeaderboardUI();
         });
-        Social.ShowLeaderboardUI();
     }
 }

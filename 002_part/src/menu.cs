@@ -383,7 +383,7 @@ public class menu : MonoBehaviour {
         Destroy(audio, clip.length);
     }
 
-    void FixedUpdate() {
+    void Update() {
         if(Input.GetKeyDown(KeyCode.Escape)) {
             ChangeGUI(0);
         }

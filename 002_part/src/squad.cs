@@ -764,7 +764,10 @@ public class squad : MonoBehaviour
             if (hitColliders[r].gameObject.tag == tag)
             {
                 squad deb = hitColliders[r].gameObject.GetComponent<squad>();
-                deb.Shield(false);
+                if (!deb.shield)
+                {
+                    deb.Shield(false);
+                }
             }
         }
         PlayAudioClip(shield_clip, 1);
@@ -1023,6 +1026,11 @@ public class squad : MonoBehaviour
                     resalt_deb_def = 0;
                 }
             }
+            // special suppresses losses on this squad, used when a type 3 pass-through ends.
+            if (special)
+            {
+                resalt_deb_damag = 0;
+            }
             print("player damage " + resalt_deb_damag);
             print("enemy damage " + resalt_deb_def);
             if (resalt_deb_def + resalt_deb_damag > 0)
@@ -1054,7 +1062,6 @@ public class squad : MonoBehaviour
                 PlayAudioClip(hit_clip, 1f);
             }
             deb.Delete(resalt_deb_def);
-            // special suppresses losses on this squad, used when a type 3 pass-through ends.
             if (!special)
             {
                 Delete(resalt_deb_damag);
@@ -1235,7 +1242,7 @@ public class squad : MonoBehaviour
             // the new ones from the center.
             if (new_add)
             {
-                TextShow("+" + c);
+                TextShow("+" + deb);
                 for (int er = 0; er < count; er++) //удалили все
                 {
                     GameObject new_ds = units[units.Count - 1].gameObject;
