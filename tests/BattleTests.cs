@@ -156,6 +156,19 @@ public class BattleTests
         g2.StartCoroutine(g2.AI_Go(blue, far.transform.position));
         Do("wait 1");
         Assert.NotEqual(turn, g2.turn_count);
+
+        // The last squad, already shielded on the last move with no target of its type near, attacks from its shield.
+        Begin(nameof(TheComputerPlaysItsThreeMovesAndHandsTheTurnBack));
+        Game g3 = Battle("VsAI", "press PlAdd2", "press EnAdd0");
+        squad lone = Squads("Enemy")[0];
+        Squads("Player")[0].transform.position = lone.transform.position - new Vector3(12, 0, 0);
+        lone.Shield(false);
+        g3.Turn_p = false;
+        g3.turn_count = g3.total_turn;
+        g3.Find();
+        g3.StartCoroutine(g3.AI_Deffence(lone));
+        Do("wait 15");
+        Assert.True(g3.Turn_p);
     }
 
     [Fact]

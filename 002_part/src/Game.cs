@@ -1598,8 +1598,8 @@ public class Game : MonoBehaviour
                         }
                         else
                         {
-                            //если до этого есть еще один ход 
-                            if (turn_count < total_turn - 1 && Squad.shield == true)
+                            //если до этого есть еще один ход, or AI_Deffence sent the shielded squad to attack from its shield
+                            if ((turn_count < total_turn - 1 || a > 0) && Squad.shield == true)
                             {
                                 //убежать если есть нет то атаковать
                                 if (pla < 1)
