@@ -1070,7 +1070,7 @@ public class Game : MonoBehaviour
         {
 
             RaycastHit2D hit = Physics2D.Raycast((Vector2)point.transform.position + ways[i].normalized * scale_check, ways[i], direct);
-            if ((bool)hit)
+            if (hit)
             {
                 if (hit.collider.gameObject.tag == "Player" && last != hit.collider.gameObject)
                 {
@@ -1824,31 +1824,31 @@ public class Game : MonoBehaviour
         float scale_check = Squad.scale_check;//центр последней точки
         float direct = dist + (Squad.scale_radius - Squad.scale_check);
 
-        RaycastHit2D hit = Physics2D.Raycast((Vector2)(point.transform.position + vec * scale_check), vec, direct);
+        RaycastHit2D hit = Physics2D.Raycast(point.transform.position + vec * scale_check, vec, direct);
 
         Vector3 d = new Vector3(vec.y, -vec.x, 0);
-        RaycastHit2D hit_2 = Physics2D.Raycast((Vector2)(point.transform.position + (vec * scale_check) + (d * 1.2f)), vec, direct);
+        RaycastHit2D hit_2 = Physics2D.Raycast(point.transform.position + (vec * scale_check) + (d * 1.2f), vec, direct);
 
         Vector3 dd = new Vector3(-vec.y, vec.x, 0);
-        RaycastHit2D hit_3 = Physics2D.Raycast((Vector2)(point.transform.position + (vec * scale_check) + (dd * 1.2f)), vec, direct);
+        RaycastHit2D hit_3 = Physics2D.Raycast(point.transform.position + (vec * scale_check) + (dd * 1.2f), vec, direct);
 
 
         Debug.DrawRay(point.transform.position + vec * scale_check, vec * direct);
         Debug.DrawRay(point.transform.position + (vec * scale_check) + (d * 1.2f), vec * direct);
         Debug.DrawRay(point.transform.position + (vec * scale_check) + (dd * 1.2f), vec * direct);
-        if ((bool)hit)
+        if (hit)
         {
             print(hit.collider.gameObject);
         }
-        if ((bool)hit_3)
+        if (hit_3)
         {
             print(hit_3.collider.gameObject);
         }
-        if ((bool)hit_2)
+        if (hit_2)
         {
             print(hit_2.collider.gameObject);
         }
-        if ((bool)hit && (bool)hit_2 && (bool)hit_3)
+        if (hit && hit_2 && hit_3)
         {
             if (hit.collider == hit_2.collider && hit.collider == hit_3.collider)
             {
@@ -1868,9 +1868,9 @@ public class Game : MonoBehaviour
         }
         else
         {
-            if ((bool)hit)
+            if (hit)
             {
-                if ((bool)hit_2)
+                if (hit_2)
                 {
                     if (hit.distance <= hit_2.distance)
                     {
@@ -1883,7 +1883,7 @@ public class Game : MonoBehaviour
                 }
                 else
                 {
-                    if ((bool)hit_3)
+                    if (hit_3)
                     {
                         if (hit_3.distance <= hit.distance)
                         {
@@ -1900,13 +1900,13 @@ public class Game : MonoBehaviour
             }
             else
             {
-                if ((bool)hit_2)
+                if (hit_2)
                 {
                     return hit_2.collider.gameObject;
                 }
                 else
                 {
-                    if ((bool)hit_3)
+                    if (hit_3)
                     {
                         return hit_3.collider.gameObject;
                     }
@@ -2002,7 +2002,7 @@ public class Game : MonoBehaviour
         Rot.transform.localPosition = new Vector3(0, 0, 0);
         Rot_Obj = Rot.transform;
 
-        GameObject Rot_point = Instantiate(Rot_point_pref, t.position, t.rotation) as GameObject;
+        GameObject Rot_point = Instantiate(Rot_point_pref, t.position, t.rotation);
         Point = Rot_point.GetComponent<RotObj>();
         foreach (Transform child in t.transform)
         {
@@ -2193,7 +2193,7 @@ public class Game : MonoBehaviour
     {
         GameObject audioObj = new GameObject("One shot audio");//создаем обЪект
         audioObj.transform.position = transform.position;//позиция обЪекта
-        AudioSource source = audioObj.AddComponent<AudioSource>() as AudioSource;//добавляем источник звука
+        AudioSource source = audioObj.AddComponent<AudioSource>();//добавляем источник звука
         source.clip = clip;//клип
         source.volume = volume;//громкость
         source.Play();//играем

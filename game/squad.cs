@@ -419,7 +419,7 @@ public class squad : MonoBehaviour
                         active_col = true;
                         active_bloc = false;
                         Rigidbody2D enemy_Rb = hitColliders[r].gameObject.GetComponent<Rigidbody2D>();
-                        Vector3 enemy_Rb_vel = (Vector3)enemy_Rb.GetRelativePointVelocity(enemy_Rb.transform.position).normalized;
+                        Vector3 enemy_Rb_vel = enemy_Rb.GetRelativePointVelocity(enemy_Rb.transform.position).normalized;
                         print(enemy_Rb_vel);
                         Vector3 touchPos;
                         touchPos.y = enemy_Rb.transform.position.y - transform.position.y;
@@ -451,7 +451,7 @@ public class squad : MonoBehaviour
                         active_col = true;
                         active_bloc = false;
                         Rigidbody2D enemy_Rb = hitColliders[r].gameObject.GetComponent<Rigidbody2D>();
-                        Vector3 enemy_Rb_vel = (Vector3)enemy_Rb.GetRelativePointVelocity(enemy_Rb.transform.position).normalized;
+                        Vector3 enemy_Rb_vel = enemy_Rb.GetRelativePointVelocity(enemy_Rb.transform.position).normalized;
                         print(enemy_Rb_vel);
                         Vector3 touchPos;
                         touchPos.y = enemy_Rb.transform.position.y - transform.position.y;
@@ -718,7 +718,7 @@ public class squad : MonoBehaviour
     {
         shield = true;
         SpriteSet(shield_sprite);
-        GameObject sh_p = Instantiate(buff_shield, buff_point.position, buff_point.rotation) as GameObject;
+        GameObject sh_p = Instantiate(buff_shield, buff_point.position, buff_point.rotation);
         sh_p.transform.parent = buff_point;
         RBsetShield();
         if (type == 2)
@@ -755,7 +755,7 @@ public class squad : MonoBehaviour
     {
         shield = true;
         SpriteSet(shield_sprite);
-        GameObject sh_p = Instantiate(buff_shield, buff_point.position, buff_point.rotation) as GameObject;
+        GameObject sh_p = Instantiate(buff_shield, buff_point.position, buff_point.rotation);
         sh_p.transform.parent = buff_point;
         RBsetShield();
         Collider2D[] hitColliders = (Physics2D.OverlapCircleAll(transform.position, 9));
@@ -814,7 +814,7 @@ public class squad : MonoBehaviour
         for (int r = 0; r < units.Count / 2; r++)
         {
             GameObject obj = Instantiate(Throw_obj, ((units[r].transform.position) + (Vector3)v * 6), 
-                                         transform.rotation) as GameObject;
+                                         transform.rotation);
             Throw script_Throw;
             script_Throw = obj.GetComponent<Throw>();
             script_Throw.vec = v;
@@ -998,10 +998,10 @@ public class squad : MonoBehaviour
             // The larger squad gets a bonus of up to 1/3.9 on the damage it deals, computed from
             // the head-count ratio.
             if (count > deb_count)
-            { deb_def = deb_def + ((float)1 - (float)deb_count / count) / (3.9f); }
+            { deb_def = deb_def + (1f - (float)deb_count / count) / 3.9f; }
             else if (count < deb_count)
             {
-                deb_damag = deb_damag + ((float)1 - (float)count / deb_count) / (3.9f);
+                deb_damag = deb_damag + (1f - (float)count / deb_count) / 3.9f;
             }
             // Normal hit: e.g. force 1, deb_def 0.5, buff_attack 1 gives 5 target losses; this
             // squad's losses are roughly 6 to 10 times deb_damag, reduced by the target's
@@ -1452,7 +1452,7 @@ public class squad : MonoBehaviour
             {
                 start_count_retreat += 2;
             }
-            GameObject fl_morale = Instantiate(buff_morale, buff_point.position, buff_point.rotation) as GameObject;
+            GameObject fl_morale = Instantiate(buff_morale, buff_point.position, buff_point.rotation);
             fl_morale.transform.parent = buff_point;
         }
         if(id == 5)
@@ -1460,7 +1460,7 @@ public class squad : MonoBehaviour
             thow_deff = true;
             baff_cards.sprite = baffs[1];
             baff_cards.gameObject.SetActive(true);
-            GameObject fl_area = Instantiate(thow_area, transform.position, transform.rotation) as GameObject;
+            GameObject fl_area = Instantiate(thow_area, transform.position, transform.rotation);
             fl_area.transform.parent = sprites;
             Spawned_area = fl_area;
         }
@@ -1503,7 +1503,7 @@ public class squad : MonoBehaviour
     }
     private void TextShow(string str)
     {
-        TextMesh td = Instantiate(text_show, buff_point.transform.position, transform.rotation) as TextMesh;
+        TextMesh td = Instantiate(text_show, buff_point.transform.position, transform.rotation);
         td.transform.parent = transform;
         td.text = string.Empty + str;
         Destroy(td.gameObject,3);
