@@ -614,7 +614,7 @@ public class Game : MonoBehaviour
             NowPos.y = Targets[i].transform.position.y - Squad.transform.position.y;
             NowPos.x = Targets[i].transform.position.x - Squad.transform.position.x;
             print("" + Targets[i].name);
-            Vector3 vect = new Vector3(0, 0, 0) + new Vector3(NowPos.x, NowPos.y, 0);
+            Vector3 vect = new Vector3(NowPos.x, NowPos.y, 0);
             float chek_direct = 20.5f;
             if (Squad.type == 3)
             {
@@ -667,7 +667,7 @@ public class Game : MonoBehaviour
                     }
                     else
                     {
-                        float force = (0.5f);
+                        float force = 0.5f;
 
                         //определить направление
                         int x_set = 1;
@@ -689,7 +689,7 @@ public class Game : MonoBehaviour
                 }
                 else
                 {
-                    float force = (0.5f);
+                    float force = 0.5f;
 
                     //определить направление
                     int x_set = 1;
@@ -787,7 +787,7 @@ public class Game : MonoBehaviour
                     break;
                 }
             }
-            Vector3 vect = new Vector3(0, 0, 0) + new Vector3(NowPos.x, NowPos.y, 0);
+            Vector3 vect = new Vector3(NowPos.x, NowPos.y, 0);
             float chek_direct = 20.5f;
             if (Squad.type == 3)
             {
@@ -809,7 +809,7 @@ public class Game : MonoBehaviour
                 }
                 Squad.Xset(x_set);
                 yield return new WaitForSeconds(0.5f);
-                float force = (0.5f);
+                float force = 0.5f;
                 Squad.Force(force, vect.normalized);
                 break;
             }
@@ -830,7 +830,7 @@ public class Game : MonoBehaviour
         NowPos.y = target.y - Squad.transform.position.y;
         NowPos.x = target.x - Squad.transform.position.x;
 
-        Vector3 vect = new Vector3(0, 0, 0) - new Vector3(NowPos.x, NowPos.y, 0);
+        Vector3 vect = -new Vector3(NowPos.x, NowPos.y, 0);
         float chek_direct = 20.5f;
         if (Squad.type == 3)
         {
@@ -863,7 +863,7 @@ public class Game : MonoBehaviour
             {
                 x_set = -1;
             }
-            float force = (0.5f);
+            float force = 0.5f;
             Squad.Xset(x_set);
             yield return new WaitForSeconds(1f);
             Squad.Force(force, vect.normalized);
@@ -901,7 +901,7 @@ public class Game : MonoBehaviour
         print("идет прямо");
         NowPos.y = target.y - Squad.transform.position.y;
         NowPos.x = target.x - Squad.transform.position.x;
-        Vector3 vect = new Vector3(0, 0, 0) + new Vector3(NowPos.x, NowPos.y, 0);
+        Vector3 vect = new Vector3(NowPos.x, NowPos.y, 0);
         float chek_direct = 20.5f;
         if (Squad.type == 3)
         {
@@ -940,7 +940,7 @@ public class Game : MonoBehaviour
 
             Squad.Xset(x_set);
             //сила зависит от расстояния до цели
-            float force = (0.5f);
+            float force = 0.5f;
             if (dist > 5f && obstacle != null)
             {
                 force = force * (dist / chek_direct);
@@ -977,7 +977,7 @@ public class Game : MonoBehaviour
                             tar += v1 * (3f * scl);
                             NowPos.y = tar.y - Squad.transform.position.y;
                             NowPos.x = tar.x - Squad.transform.position.x;
-                            Vector3 vec = new Vector3(0, 0, 0) + new Vector3(NowPos.x, NowPos.y, 0);
+                            Vector3 vec = new Vector3(NowPos.x, NowPos.y, 0);
                             ob = AI_Check(Squad.transform, vec.normalized, chek_direct);
                             down = true;
                         }
@@ -986,7 +986,7 @@ public class Game : MonoBehaviour
                             tar += v2 * (3f * scl);
                             NowPos.y = tar.y - Squad.transform.position.y;
                             NowPos.x = tar.x - Squad.transform.position.x;
-                            Vector3 vec = new Vector3(0, 0, 0) + new Vector3(NowPos.x, NowPos.y, 0);
+                            Vector3 vec = new Vector3(NowPos.x, NowPos.y, 0);
                             ob = AI_Check(Squad.transform, vec.normalized, chek_direct);
                             down = false;
                         }

@@ -13,9 +13,5 @@ public class SpriteText : MonoBehaviour
 		// Renderer.
 		rend.sortingLayerID = par_rend.sortingLayerID;
 		rend.sortingOrder = par_rend.sortingOrder;
-
-		Transform par_tr = par.transform;
-		TextMesh tr = GetComponent<TextMesh>();
-		Vector3 par_pos = par_tr.position;
 	}
 }

@@ -15,7 +15,7 @@ public class fps : MonoBehaviour
 
     void OnGUI()
     {
-        int w = Screen.width, h = Screen.height;
+        int h = Screen.height;
         GUIStyle style = new GUIStyle();
         style.alignment = TextAnchor.UpperLeft;
         // Font size is 2% of screen height, e.g. 1080 px gives 21.

@@ -172,7 +172,7 @@ public class squad : MonoBehaviour
                         touchPos.y = deb.transform.position.y - transform.position.y;
                         touchPos.x = deb.transform.position.x - transform.position.x;
                         // Получаем текущие координаты для расчета вектора движения
-                        Vector3 moveVect = new Vector3(0, 0, 0) + new Vector3(touchPos.x, touchPos.y, 0);
+                        Vector3 moveVect = new Vector3(touchPos.x, touchPos.y, 0);
                         ThrowSame(moveVect.normalized, deb.transform, Vector3.Distance(transform.position, deb.transform.position));
                         if (Spawned_area != null)
                         {
@@ -192,7 +192,7 @@ public class squad : MonoBehaviour
                         touchPos.y = deb.transform.position.y - transform.position.y;
                         touchPos.x = deb.transform.position.x - transform.position.x;
                         // Получаем текущие координаты для расчета вектора движения
-                        Vector3 moveVect = new Vector3(0, 0, 0) + new Vector3(touchPos.x, touchPos.y, 0);
+                        Vector3 moveVect = new Vector3(touchPos.x, touchPos.y, 0);
                         ThrowSame(moveVect.normalized, deb.transform, Vector3.Distance(transform.position, deb.transform.position));
                         if (Spawned_area != null)
                         {
@@ -427,7 +427,7 @@ public class squad : MonoBehaviour
                         // Aims at where the target is heading by adding twice its normalized
                         // velocity to the offset, then launches at force 0.5 with no turn
                         // handover.
-                        Vector3 moveVect = new Vector3(0, 0, 0) + new Vector3(touchPos.x, touchPos.y, 0) + enemy_Rb_vel * 2;
+                        Vector3 moveVect = new Vector3(touchPos.x, touchPos.y, 0) + enemy_Rb_vel * 2;
                         StartCoroutine(WaitAndForce(0.2f, moveVect.normalized, 0, false));
                         // Eagerness is spent on its first trigger; the name is restored because
                         // the "special" name marks squads carrying such a card.
@@ -456,7 +456,7 @@ public class squad : MonoBehaviour
                         Vector3 touchPos;
                         touchPos.y = enemy_Rb.transform.position.y - transform.position.y;
                         touchPos.x = enemy_Rb.transform.position.x - transform.position.x;
-                        Vector3 moveVect = new Vector3(0, 0, 0) + new Vector3(touchPos.x, touchPos.y, 0) + enemy_Rb_vel * 2;
+                        Vector3 moveVect = new Vector3(touchPos.x, touchPos.y, 0) + enemy_Rb_vel * 2;
                         StartCoroutine(WaitAndForce(0.2f, moveVect.normalized, 0, false));
                         if (eagerness)
                         {
@@ -485,7 +485,7 @@ public class squad : MonoBehaviour
                         touchPos.y = deb.transform.position.y - transform.position.y;
                         touchPos.x = deb.transform.position.x - transform.position.x;
                         // Получаем текущие координаты для расчета вектора движения
-                        Vector3 moveVect = new Vector3(0, 0, 0) + new Vector3(touchPos.x, touchPos.y, 0);
+                        Vector3 moveVect = new Vector3(touchPos.x, touchPos.y, 0);
                         ThrowSame(moveVect.normalized, deb.transform, Vector3.Distance(transform.position, deb.transform.position));
                         // Не забываем отразить спрайт
                         if (touchPos.x > 0)
@@ -509,7 +509,7 @@ public class squad : MonoBehaviour
                         touchPos.y = deb.transform.position.y - transform.position.y;
                         touchPos.x = deb.transform.position.x - transform.position.x;
                         // Получаем текущие координаты для расчета вектора движения
-                        Vector3 moveVect = new Vector3(0, 0, 0) + new Vector3(touchPos.x, touchPos.y, 0);
+                        Vector3 moveVect = new Vector3(touchPos.x, touchPos.y, 0);
                         ThrowSame(moveVect.normalized, deb.transform, Vector3.Distance(transform.position, deb.transform.position));
                         // Не забываем отразить спрайт
                         if (touchPos.x > 0)
@@ -933,7 +933,6 @@ public class squad : MonoBehaviour
             int resalt_deb_def;
             int deb_type = deb.type;
             int deb_count = deb.count;
-            int deb_X = deb.X;
             
             print("force " + c);
             // Matchup table by type: same types trade evenly at half strength (type 3 at 0.3);
