@@ -52,7 +52,7 @@ public class squad : MonoBehaviour
     public GameObject[] dust;
     public GameObject buff_support;
     public GameObject buff_shield;
-    private float t;
+    private float dust_time;
     public GameObject Retr_pref;
     public CircleCollider2D col;
     public Rigidbody2D Rb;
@@ -166,14 +166,14 @@ public class squad : MonoBehaviour
                 {
                     if (hitColliders[r].gameObject.tag == "Enemy")
                     {
-                        squad deb = hitColliders[r].gameObject.GetComponent<squad>();
-                        deb.Take_damage_arrow(count);
+                        squad enemy = hitColliders[r].gameObject.GetComponent<squad>();
+                        enemy.Take_damage_arrow(count);
                         Vector3 touchPos;
-                        touchPos.y = deb.transform.position.y - transform.position.y;
-                        touchPos.x = deb.transform.position.x - transform.position.x;
+                        touchPos.y = enemy.transform.position.y - transform.position.y;
+                        touchPos.x = enemy.transform.position.x - transform.position.x;
                         // Получаем текущие координаты для расчета вектора движения
                         Vector3 moveVect = new Vector3(touchPos.x, touchPos.y, 0);
-                        ThrowSame(moveVect.normalized, deb.transform, Vector3.Distance(transform.position, deb.transform.position));
+                        ThrowSame(moveVect.normalized, enemy.transform, Vector3.Distance(transform.position, enemy.transform.position));
                         if (Spawned_area != null)
                         {
                             Destroy(Spawned_area);
@@ -186,14 +186,14 @@ public class squad : MonoBehaviour
                 {
                     if (hitColliders[r].gameObject.tag == "Player")
                     {
-                        squad deb = hitColliders[r].gameObject.GetComponent<squad>();
-                        deb.Take_damage_arrow(count);
+                        squad enemy = hitColliders[r].gameObject.GetComponent<squad>();
+                        enemy.Take_damage_arrow(count);
                         Vector3 touchPos;
-                        touchPos.y = deb.transform.position.y - transform.position.y;
-                        touchPos.x = deb.transform.position.x - transform.position.x;
+                        touchPos.y = enemy.transform.position.y - transform.position.y;
+                        touchPos.x = enemy.transform.position.x - transform.position.x;
                         // Получаем текущие координаты для расчета вектора движения
                         Vector3 moveVect = new Vector3(touchPos.x, touchPos.y, 0);
-                        ThrowSame(moveVect.normalized, deb.transform, Vector3.Distance(transform.position, deb.transform.position));
+                        ThrowSame(moveVect.normalized, enemy.transform, Vector3.Distance(transform.position, enemy.transform.position));
                         if (Spawned_area != null)
                         {
                             Destroy(Spawned_area);
@@ -220,13 +220,13 @@ public class squad : MonoBehaviour
                 active_bloc = true;
                 if (vel >= 1)
                 {
-                    t += Time.deltaTime;
+                    dust_time += Time.deltaTime;
                     // Dust spawn interval shrinks with speed: at a velocity of 4 a puff appears
                     // every 0.5 s, at 1 every 2 s.
-                    if (t >= 2 / vel)
+                    if (dust_time >= 2 / vel)
                     {
                         Instantiate(dust[Random.Range(0, dust.Length)], transform.position, transform.rotation);
-                        t = 0f;
+                        dust_time = 0f;
                     }
                 }
             }
@@ -255,7 +255,7 @@ public class squad : MonoBehaviour
                     turn = false;
                 }
                 sprites.transform.localPosition = new Vector3(0, 0, transform.position.y);
-                t = 0;
+                dust_time = 0;
                 //speed
                 if (old_sdeep != 0)
                 {
@@ -479,14 +479,14 @@ public class squad : MonoBehaviour
                 {
                     if (hitColliders[r].gameObject.tag == "Enemy")
                     {
-                        squad deb = hitColliders[r].gameObject.GetComponent<squad>();
-                        deb.Take_damage_arrow(count);
+                        squad enemy = hitColliders[r].gameObject.GetComponent<squad>();
+                        enemy.Take_damage_arrow(count);
                         Vector3 touchPos;
-                        touchPos.y = deb.transform.position.y - transform.position.y;
-                        touchPos.x = deb.transform.position.x - transform.position.x;
+                        touchPos.y = enemy.transform.position.y - transform.position.y;
+                        touchPos.x = enemy.transform.position.x - transform.position.x;
                         // Получаем текущие координаты для расчета вектора движения
                         Vector3 moveVect = new Vector3(touchPos.x, touchPos.y, 0);
-                        ThrowSame(moveVect.normalized, deb.transform, Vector3.Distance(transform.position, deb.transform.position));
+                        ThrowSame(moveVect.normalized, enemy.transform, Vector3.Distance(transform.position, enemy.transform.position));
                         // Не забываем отразить спрайт
                         if (touchPos.x > 0)
                         {
@@ -503,14 +503,14 @@ public class squad : MonoBehaviour
                 {
                     if (hitColliders[r].gameObject.tag == "Player")
                     {
-                        squad deb = hitColliders[r].gameObject.GetComponent<squad>();
-                        deb.Take_damage_arrow(count);
+                        squad enemy = hitColliders[r].gameObject.GetComponent<squad>();
+                        enemy.Take_damage_arrow(count);
                         Vector3 touchPos;
-                        touchPos.y = deb.transform.position.y - transform.position.y;
-                        touchPos.x = deb.transform.position.x - transform.position.x;
+                        touchPos.y = enemy.transform.position.y - transform.position.y;
+                        touchPos.x = enemy.transform.position.x - transform.position.x;
                         // Получаем текущие координаты для расчета вектора движения
                         Vector3 moveVect = new Vector3(touchPos.x, touchPos.y, 0);
-                        ThrowSame(moveVect.normalized, deb.transform, Vector3.Distance(transform.position, deb.transform.position));
+                        ThrowSame(moveVect.normalized, enemy.transform, Vector3.Distance(transform.position, enemy.transform.position));
                         // Не забываем отразить спрайт
                         if (touchPos.x > 0)
                         {
@@ -646,14 +646,14 @@ public class squad : MonoBehaviour
         }
     }
     /// <summary>
-    /// Shield is cleared again here because the launch may come after a delay; t marks this as the
-    /// player's turn move so stopping ends the turn.
+    /// Shield is cleared again here because the launch may come after a delay; turn_move marks this as
+    /// the player's turn move so stopping ends the turn.
     /// </summary>
-    public IEnumerator WaitAndForce(float x, Vector3 vect, float wait,bool t)
+    public IEnumerator WaitAndForce(float x, Vector3 vect, float wait,bool turn_move)
     {
         shield = false;
         yield return new WaitForSeconds(wait);
-        if (t)
+        if (turn_move)
         {
             turn = true;
         }
@@ -729,12 +729,12 @@ public class squad : MonoBehaviour
             {
                 if (hitColliders[r].gameObject.tag == tag)
                 {
-                    squad deb = hitColliders[r].gameObject.GetComponent<squad>();
-                    if (!deb.shield)
+                    squad ally = hitColliders[r].gameObject.GetComponent<squad>();
+                    if (!ally.shield)
                     {
-                        if (deb.type == 2)
+                        if (ally.type == 2)
                         {
-                            deb.Shield(false);
+                            ally.Shield(false);
                         }
                     }
                 }
@@ -763,10 +763,10 @@ public class squad : MonoBehaviour
         {
             if (hitColliders[r].gameObject.tag == tag)
             {
-                squad deb = hitColliders[r].gameObject.GetComponent<squad>();
-                if (!deb.shield)
+                squad ally = hitColliders[r].gameObject.GetComponent<squad>();
+                if (!ally.shield)
                 {
-                    deb.Shield(false);
+                    ally.Shield(false);
                 }
             }
         }
@@ -915,100 +915,100 @@ public class squad : MonoBehaviour
     }
 
     /// <summary>
-    /// Resolves a clash: deb_damag scales losses to this squad, deb_def scales losses to the
+    /// Resolves a clash: loss_rate scales losses to this squad, enemy_loss_rate scales losses to the
     /// target. A shield blocks unless the target is braced via special_2, in which case the hit
     /// only knocks the shield down.
     /// </summary>
     public void Calc_damage(float c, GameObject target, Vector2 point, bool special)
     {
-        squad deb = target.GetComponent<squad>();
+        squad enemy = target.GetComponent<squad>();
         // The target is activated first so its own collision on the same contact cannot deal a
         // second round of damage.
-        deb.Force_Damage();
-        if ((!deb.shield) || (deb.shield && deb.special_2))
+        enemy.Force_Damage();
+        if ((!enemy.shield) || (enemy.shield && enemy.special_2))
         {
-            float deb_damag = 1;
-            float deb_def = 1;
-            int resalt_deb_damag;
-            int resalt_deb_def;
-            int deb_type = deb.type;
-            int deb_count = deb.count;
+            float loss_rate = 1;
+            float enemy_loss_rate = 1;
+            int losses;
+            int enemy_losses;
+            int enemy_type = enemy.type;
+            int enemy_count = enemy.count;
             
             print("force " + c);
             // Matchup table by type: same types trade evenly at half strength (type 3 at 0.3);
             // type 1 against 2 is weak, type 3 beats 2 but barely harms others; other type pairs
             // keep 1.
-            if (deb_type == type)
+            if (enemy_type == type)
             {
                 if(type == 3)
                 {
-                    deb_damag = 0.3f;
-                    deb_def = 0.3f;
+                    loss_rate = 0.3f;
+                    enemy_loss_rate = 0.3f;
                 }
                 else
                 {
-                    deb_damag = 0.5f;
-                    deb_def = 0.5f;
+                    loss_rate = 0.5f;
+                    enemy_loss_rate = 0.5f;
                 }
             }
             else
             {
                 if (type == 1)
                 {
-                    if(deb_type == 2)
+                    if(enemy_type == 2)
                     {
-                        deb_damag = 0.7f;
-                        deb_def = 1f;
+                        loss_rate = 0.7f;
+                        enemy_loss_rate = 1f;
                     }
                     else
                     {
-                        deb_damag = 1.3f;
-                        deb_def = 0.05f;
+                        loss_rate = 1.3f;
+                        enemy_loss_rate = 0.05f;
                     }
                     
                 }
                 if(type == 2)
                 {
-                    if(deb_type == 1)
+                    if(enemy_type == 1)
                     {
-                        deb_damag = 1f;
-                        deb_def = 0.7f;
+                        loss_rate = 1f;
+                        enemy_loss_rate = 0.7f;
                     }
                     else
                     {
-                        deb_damag = 1f;
-                        deb_def = 0.2f;
+                        loss_rate = 1f;
+                        enemy_loss_rate = 0.2f;
                     }
                 }
                 if(type == 3)
                 {
-                    if(deb_type == 2)
+                    if(enemy_type == 2)
                     {
-                        deb_damag = 1.3f;
-                        deb_def = 1f;
+                        loss_rate = 1.3f;
+                        enemy_loss_rate = 1f;
                     }
                     else
                     {
-                        deb_damag = 0.05f;
-                        deb_def = 1.3f;
+                        loss_rate = 0.05f;
+                        enemy_loss_rate = 1.3f;
                     }
                 }
             }
             // The larger squad gets a bonus of up to 1/3.9 on the damage it deals, computed from
             // the head-count ratio.
-            if (count > deb_count)
-            { deb_def = deb_def + (1f - (float)deb_count / count) / 3.9f; }
-            else if (count < deb_count)
+            if (count > enemy_count)
+            { enemy_loss_rate = enemy_loss_rate + (1f - (float)enemy_count / count) / 3.9f; }
+            else if (count < enemy_count)
             {
-                deb_damag = deb_damag + (1f - (float)count / deb_count) / 3.9f;
+                loss_rate = loss_rate + (1f - (float)count / enemy_count) / 3.9f;
             }
-            // Normal hit: e.g. force 1, deb_def 0.5, buff_attack 1 gives 5 target losses; this
-            // squad's losses are roughly 6 to 10 times deb_damag, reduced by the target's
+            // Normal hit: e.g. force 1, enemy_loss_rate 0.5, buff_attack 1 gives 5 target losses;
+            // this squad's losses are roughly 6 to 10 times loss_rate, reduced by the target's
             // buff_defence.
-            if (!deb.special_2)
+            if (!enemy.special_2)
             {
-                resalt_deb_damag = (int)(c * 10 * deb_damag * (0.9f + (Random.Range(-0.3f, 0.1f) * buff_defence)));
-                resalt_deb_def = (int)(c * 10 * deb_def * buff_attack);
+                losses = (int)(c * 10 * loss_rate * (0.9f + (Random.Range(-0.3f, 0.1f) * buff_defence)));
+                enemy_losses = (int)(c * 10 * enemy_loss_rate * buff_attack);
             }
             else
             {
@@ -1016,60 +1016,60 @@ public class squad : MonoBehaviour
                 // pass-through takes none at all.
                 if (!special_3)
                 {
-                    resalt_deb_damag = (int)(c * 10 * deb_damag * (0.9f + (Random.Range(-0.3f, 0.2f) * buff_defence * 0.3f)));
-                    resalt_deb_def = 0;
+                    losses = (int)(c * 10 * loss_rate * (0.9f + (Random.Range(-0.3f, 0.2f) * buff_defence * 0.3f)));
+                    enemy_losses = 0;
                 }
                 else
                 {
-                    resalt_deb_damag = 0;
-                    resalt_deb_def = 0;
+                    losses = 0;
+                    enemy_losses = 0;
                 }
             }
             // special suppresses losses on this squad, used when a type 3 pass-through ends.
             if (special)
             {
-                resalt_deb_damag = 0;
+                losses = 0;
             }
-            print("player damage " + resalt_deb_damag);
-            print("enemy damage " + resalt_deb_def);
-            if (resalt_deb_def + resalt_deb_damag > 0)
+            print("player damage " + losses);
+            print("enemy damage " + enemy_losses);
+            if (enemy_losses + losses > 0)
             {
                 // One corpse decal per lost soldier, scattered within 1.5 units of the contact
                 // point under the "Dies" object and randomly mirrored.
-                for (int i = 0; i < (resalt_deb_def + resalt_deb_damag); i++)
+                for (int i = 0; i < (enemy_losses + losses); i++)
                 {
-                    GameObject new_dsad = new GameObject("die");
-                    new_dsad.transform.position = point +
+                    GameObject corpse = new GameObject("die");
+                    corpse.transform.position = point +
                     new Vector2(Random.Range(-1.5f, 1.5f), Random.Range(-1.5f, 1.5f));
-                    new_dsad.transform.position = new Vector3(new_dsad.transform.position.x, new_dsad.transform.position.y,
-               new_dsad.transform.position.y);
-                    new_dsad.transform.parent = GameObject.Find("Dies").transform;
+                    corpse.transform.position = new Vector3(corpse.transform.position.x, corpse.transform.position.y,
+               corpse.transform.position.y);
+                    corpse.transform.parent = GameObject.Find("Dies").transform;
                     if (Random.Range(0, 100) > 50) 
                     {
-                        new_dsad.transform.localScale = new Vector2(1, 1);
+                        corpse.transform.localScale = new Vector2(1, 1);
                     }
                     else
                     {
-                        new_dsad.transform.localScale = new Vector2(-1, 1);
+                        corpse.transform.localScale = new Vector2(-1, 1);
                     }
-                    SpriteRenderer srDie = new_dsad.AddComponent<SpriteRenderer>();
-                    new_dsad.AddComponent<DestroyDecal>().source = srDie;
+                    SpriteRenderer srDie = corpse.AddComponent<SpriteRenderer>();
+                    corpse.AddComponent<DestroyDecal>().source = srDie;
                     srDie.sprite = die_sprite[Random.Range(0 , die_sprite.Length)];
                     // Corpses are drawn 40% more transparent.
                     srDie.color += new Color(0, 0, 0, -0.4f);
                 }
                 PlayAudioClip(hit_clip, 1f);
             }
-            deb.Delete(resalt_deb_def);
+            enemy.Delete(enemy_losses);
             if (!special)
             {
-                Delete(resalt_deb_damag);
+                Delete(losses);
             }
             
         }
         else
         {
-            deb.Shield_off();
+            enemy.Shield_off();
         }
     }
     /// <summary>
@@ -1107,9 +1107,9 @@ public class squad : MonoBehaviour
             // The loop stops at zero soldiers even if c is larger, so count never goes negative.
             for (int i = 0; i < c; i++)
             {
-                GameObject new_ds = units[units.Count - 1].gameObject;
-                units.Remove(new_ds);
-                Destroy(new_ds);
+                GameObject soldier = units[units.Count - 1].gameObject;
+                units.Remove(soldier);
+                Destroy(soldier);
                 count = count - 1;
                 if (count <= 0)
                 {
@@ -1142,9 +1142,9 @@ public class squad : MonoBehaviour
                 shadow.localScale = new Vector3(col.radius, col.radius, 1);
             }
             // Создаем объект с текстом потери
-            GameObject deb_text_ch = Instantiate(dam_text.gameObject, buff_point.transform.position 
+            GameObject loss_text = Instantiate(dam_text.gameObject, buff_point.transform.position 
                 + new Vector3(Random.Range(-1f, 1f), Random.Range(-1f, 1f),0), buff_point.transform.rotation);
-            deb_text_ch.GetComponent<TextMesh>().text = "-" + c;
+            loss_text.GetComponent<TextMesh>().text = "-" + c;
 
             // Destruction is delayed 0.1 s so the loss text and the rest of this frame's calls can
             // still reach the squad.
@@ -1225,30 +1225,30 @@ public class squad : MonoBehaviour
     /// </summary>
     public void Add(int c)// добавление в отряд
     {
-        int deb = c;
+        int add = c;
         if (max_count > count)
         {
             // e.g. max_count 30, count 28 and c 5 adds only 2.
             if (max_count < (c + count))
             {
-                deb = max_count - count;
-                if (deb < 0)
+                add = max_count - count;
+                if (add < 0)
                 {
-                    deb = 0;
+                    add = 0;
                 }
             }
             // Rebuilding clears all soldiers and the spiral state, then respawns old count plus
             // the new ones from the center.
             if (new_add)
             {
-                TextShow("+" + deb);
+                TextShow("+" + add);
                 for (int er = 0; er < count; er++) //удалили все
                 {
-                    GameObject new_ds = units[units.Count - 1].gameObject;
-                    units.Remove(new_ds);
-                    Destroy(new_ds);
+                    GameObject soldier = units[units.Count - 1].gameObject;
+                    units.Remove(soldier);
+                    Destroy(soldier);
                 }
-                deb += count;
+                add += count;
                 count = 0;
                 Side_x = 0;
                 Side_y = 0;
@@ -1261,28 +1261,28 @@ public class squad : MonoBehaviour
             }
             else
             {
-                deb += count;
+                add += count;
             }
             if (type == 3)
             {
-                col.radius = 2.4f + (start_scale_radius * deb);
+                col.radius = 2.4f + (start_scale_radius * add);
             }
             else
             {
-                col.radius = 1.2f + (start_scale_radius * deb);
+                col.radius = 1.2f + (start_scale_radius * add);
             }
             scale_check = col.radius + 0.1f;
-            banner.localPosition = new Vector3(0, (start_scale_radius - 0.04f) * deb, 0);
+            banner.localPosition = new Vector3(0, (start_scale_radius - 0.04f) * add, 0);
             shadow.localScale = new Vector3(col.radius, col.radius, 1);
-            for (int i = 0; i < deb; i++)
+            for (int i = 0; i < add; i++)
             {
                 count++;
-                GameObject new_ds = new GameObject("sold");
-                new_ds.transform.parent = sprites.transform;
-                new_ds.transform.localScale = new Vector3(1, 1, 1);
+                GameObject soldier = new GameObject("sold");
+                soldier.transform.parent = sprites.transform;
+                soldier.transform.localScale = new Vector3(1, 1, 1);
                 // Spiral step spacing reduces to start_scale_radius * start_range, e.g. 0.1 * 5
                 // gives 0.5 between soldiers.
-                float deb2 = start_scale_radius * start_count / (start_count / start_range);
+                float step = start_scale_radius * start_count / (start_count / start_range);
                 // Меняем позицию по спирали            
                 #region перестановка
                 if (count == 1)
@@ -1295,9 +1295,9 @@ public class squad : MonoBehaviour
                     {
                         if (Change_Side_x)
                         {
-                            Spawn_Vec += new Vector2(deb2, 0);
+                            Spawn_Vec += new Vector2(step, 0);
                             Side_x++;
-                            Spawn_Vec_random = new Vector2(0, (deb2 / Change_Side_scaler));
+                            Spawn_Vec_random = new Vector2(0, (step / Change_Side_scaler));
                             if (Side_x >= Side_x_need)
                             {
                                 Change_Side_x = false;
@@ -1308,8 +1308,8 @@ public class squad : MonoBehaviour
                         }
                         else
                         {
-                            Spawn_Vec += new Vector2(0, deb2);
-                            Spawn_Vec_random = new Vector2((deb2/ Change_Side_scaler), 0);
+                            Spawn_Vec += new Vector2(0, step);
+                            Spawn_Vec_random = new Vector2((step/ Change_Side_scaler), 0);
                             Side_y++;
                             if (Side_y >= Side_y_need)
                             {
@@ -1323,9 +1323,9 @@ public class squad : MonoBehaviour
                     {
                         if (Change_Side_x)
                         {
-                            Spawn_Vec += new Vector2(-deb2, 0);
+                            Spawn_Vec += new Vector2(-step, 0);
                             Side_x++;
-                            Spawn_Vec_random = new Vector2(0, (deb2/ Change_Side_scaler));
+                            Spawn_Vec_random = new Vector2(0, (step/ Change_Side_scaler));
                             if (Side_x >= Side_x_need)
                             {
                                 Change_Side_x = false;
@@ -1336,9 +1336,9 @@ public class squad : MonoBehaviour
                         }
                         else
                         {
-                            Spawn_Vec += new Vector2(0, -deb2);
+                            Spawn_Vec += new Vector2(0, -step);
                             Side_y++;
-                            Spawn_Vec_random = new Vector2((deb2/ Change_Side_scaler), 0);
+                            Spawn_Vec_random = new Vector2((step/ Change_Side_scaler), 0);
                             if (Side_y >= Side_y_need)
                             {
                                 Change_Side_x = true;
@@ -1348,17 +1348,17 @@ public class squad : MonoBehaviour
                         }
                     }
                 }
-                new_ds.transform.localPosition = new Vector3(Spawn_Vec.x, Spawn_Vec.y, Spawn_Vec.y) +
+                soldier.transform.localPosition = new Vector3(Spawn_Vec.x, Spawn_Vec.y, Spawn_Vec.y) +
                                                  new Vector3(Random.Range(-Spawn_Vec_random.x, Spawn_Vec_random.x),
                                                     Random.Range(-Spawn_Vec_random.y, Spawn_Vec_random.y), 0);
                 // World z is set to world y so soldiers lower in the squad draw in front.
-                new_ds.transform.position = new Vector3(new_ds.transform.position.x, new_ds.transform.position.y, 
-                           new_ds.transform.position.y);
+                soldier.transform.position = new Vector3(soldier.transform.position.x, soldier.transform.position.y, 
+                           soldier.transform.position.y);
                 #endregion
-                units.Add(new_ds);
-                SpriteRenderer deb_spsp = new_ds.AddComponent<SpriteRenderer>();
+                units.Add(soldier);
+                SpriteRenderer sr = soldier.AddComponent<SpriteRenderer>();
                 // Добавляем солдату спрайт
-                deb_spsp.sprite = type_sprite;
+                sr.sprite = type_sprite;
             }
             // The first call only sets new_add; later calls refresh physics for the new head
             // count.
@@ -1397,20 +1397,20 @@ public class squad : MonoBehaviour
     /// </summary>
     public void CenterUnits()
     {
-        float deb_x = 0;
-        float deb_y = 0;
-        float deb_c = 0;
+        float mean_x = 0;
+        float mean_y = 0;
+        float units_count = 0;
         foreach (GameObject o in units)
         {
-            deb_x += o.transform.localPosition.x;
-            deb_y += o.transform.localPosition.y;
-            deb_c++;
+            mean_x += o.transform.localPosition.x;
+            mean_y += o.transform.localPosition.y;
+            units_count++;
         }
-        deb_x /= deb_c;
-        deb_y /= deb_c;
+        mean_x /= units_count;
+        mean_y /= units_count;
         foreach (GameObject o in units)
         {
-            o.transform.localPosition += new Vector3(-deb_x, -deb_y-y_normalaized_spawn, -deb_y - y_normalaized_spawn);
+            o.transform.localPosition += new Vector3(-mean_x, -mean_y-y_normalaized_spawn, -mean_y - y_normalaized_spawn);
         }
     }
     /// <summary>
