@@ -342,8 +342,8 @@ public class Game : MonoBehaviour
             //уничтожать цели
             if (goal == 1)
             {
-                GameObject[] t_t = GameObject.FindGameObjectsWithTag("Target");
-                if (t_t.Length == 0)
+                GameObject[] target_objects = GameObject.FindGameObjectsWithTag("Target");
+                if (target_objects.Length == 0)
                 {
                     Won_how.sprite = Banner_R_how;
                     End = true;
@@ -404,8 +404,8 @@ public class Game : MonoBehaviour
     public IEnumerator WairNextTurn()
     {
         //ожидание в ходу для отрядов с самим особым умением 
-        GameObject s_e = GameObject.Find("Squad_e_special");
-        GameObject s_p = GameObject.Find("Squad_p_special");
+        GameObject special_e = GameObject.Find("Squad_e_special");
+        GameObject special_p = GameObject.Find("Squad_p_special");
 
         yield return new WaitForSeconds(0.5f);
 
@@ -419,7 +419,7 @@ public class Game : MonoBehaviour
 
         yield return new WaitForSeconds(0.5f);
 
-        if (s_e != null || s_p != null)
+        if (special_e != null || special_p != null)
         {
             yield return new WaitForSeconds(0.5f);
             // переход хода
@@ -1271,12 +1271,12 @@ public class Game : MonoBehaviour
                         flank += 0.5f;
                     }
 
-                    int count_scl_scl = 1;
+                    int sq_count_scl = 1;
                     if (sq.type == 3)
                     {
-                        count_scl_scl = 4;
+                        sq_count_scl = 4;
                     }
-                    if (((Squad.count * count_scl) / sq.count) * count_scl_scl >= 1.8f)
+                    if (((Squad.count * count_scl) / sq.count) * sq_count_scl >= 1.8f)
                     {
                         at += 0.5f;
                     }
@@ -1330,13 +1330,13 @@ public class Game : MonoBehaviour
                         at += 2;
                     }
 
-                    int count_scl_scl = 1;
+                    int sq_count_scl = 1;
                     if (sq.type == 3)
                     {
-                        count_scl_scl = 4;
+                        sq_count_scl = 4;
                     }
 
-                    if (((Squad.count * count_scl) / sq.count) * count_scl_scl >= 1.8f)
+                    if (((Squad.count * count_scl) / sq.count) * sq_count_scl >= 1.8f)
                     {
                         at += 1f;
                     }
@@ -1350,11 +1350,11 @@ public class Game : MonoBehaviour
             {
                 if (goal == 1)
                 {
-                    GameObject[] t_t = GameObject.FindGameObjectsWithTag("Target");
-                    GameObject[] un_t_t = GameObject.FindGameObjectsWithTag("Untarget");
-                    for (int i = 0; i < t_t.Length; i++)
+                    GameObject[] target_objects = GameObject.FindGameObjectsWithTag("Target");
+                    GameObject[] untarget_objects = GameObject.FindGameObjectsWithTag("Untarget");
+                    for (int i = 0; i < target_objects.Length; i++)
                     {
-                        if (Vector2.Distance(t_t[i].transform.position, Squad.transform.position) < 4.5f)
+                        if (Vector2.Distance(target_objects[i].transform.position, Squad.transform.position) < 4.5f)
                         {
                             def += 4f;
                             ret -= 4f;
@@ -1363,13 +1363,13 @@ public class Game : MonoBehaviour
                         }
                         else
                         {
-                            if (i == t_t.Length - 1)
+                            if (i == target_objects.Length - 1)
                             {
                                 at += 2f;
                             }
                         }
                     }
-                    if (un_t_t.Length > 0)
+                    if (untarget_objects.Length > 0)
                     {
                         at += 4f;
                         ret -= 4f;
@@ -1398,7 +1398,7 @@ public class Game : MonoBehaviour
 
                 Targets.Clear();
 
-                Transform trans_t = null;
+                Transform routed = null;
                 for (int i = 0; i < Enemy_ai.Length; i++)
                 {
                     if (Enemy_ai[i].gameObject.tag == "Player")
@@ -1455,19 +1455,19 @@ public class Game : MonoBehaviour
                         {
                             if (UnityEngine.Random.Range(0, 100) > 50f + (AI_diff) / 2f)
                             {
-                                trans_t = Enemy_ai[i].transform;
-                                print("восстановка отряда " + trans_t);
+                                routed = Enemy_ai[i].transform;
+                                print("восстановка отряда " + routed);
                                 break;
                             }
                         }
                     }
                 }
 
-                if (Targets.Count > 0 || trans_t != null)
+                if (Targets.Count > 0 || routed != null)
                 {
-                    if (trans_t != null)
+                    if (routed != null)
                     {
-                        StartCoroutine(AI_Go(Squad, trans_t.position));
+                        StartCoroutine(AI_Go(Squad, routed.position));
                     }
                     else
                     {
@@ -1476,28 +1476,28 @@ public class Game : MonoBehaviour
                 }
                 else
                 {
-                    int pla = 0;
-                    int ene = 0;
+                    int players_near = 0;
+                    int enemies_near = 0;
 
                     for (int i = 0; i < around.Length; i++)
                     {
                         if (around[i].gameObject.tag == "Player")
                         {
-                            pla += 1;
+                            players_near += 1;
                         }
                         else
                         {
                             if (around[i].gameObject.tag == "Enemy")
                             {
-                                ene++;
+                                enemies_near++;
                             }
                         }
                     }
 
-                    if (ene > 1 && pla >= 1)
+                    if (enemies_near > 1 && players_near >= 1)
                     {
                         //преимущество
-                        if (ene > pla)
+                        if (enemies_near > players_near)
                         {
                             if (Squad.shield == false)
                             {
@@ -1521,32 +1521,32 @@ public class Game : MonoBehaviour
                         {
                             if (Company == true && goal == 1)
                             {
-                                Vector3 pl = new Vector3(0, 0, 0);
-                                GameObject[] t_t = GameObject.FindGameObjectsWithTag("Target");
-                                GameObject[] un_t_t = GameObject.FindGameObjectsWithTag("Untarget");
-                                if (un_t_t.Length == 0)
+                                Vector3 tar = new Vector3(0, 0, 0);
+                                GameObject[] target_objects = GameObject.FindGameObjectsWithTag("Target");
+                                GameObject[] untarget_objects = GameObject.FindGameObjectsWithTag("Untarget");
+                                if (untarget_objects.Length == 0)
                                 {
-                                    for (int i = 0; i < t_t.Length; i++)
+                                    for (int i = 0; i < target_objects.Length; i++)
                                     {
-                                        if (Vector2.Distance(t_t[i].transform.position, Squad.transform.position) < 4.5f)
+                                        if (Vector2.Distance(target_objects[i].transform.position, Squad.transform.position) < 4.5f)
                                         {
                                             StartCoroutine(AI_Deffence(Squad));
                                             break;
                                         }
                                         else
                                         {
-                                            if (i == t_t.Length - 1)
+                                            if (i == target_objects.Length - 1)
                                             {
-                                                pl = t_t[UnityEngine.Random.Range(0, t_t.Length)].transform.position;
-                                                StartCoroutine(AI_Go(Squad, pl));
+                                                tar = target_objects[UnityEngine.Random.Range(0, target_objects.Length)].transform.position;
+                                                StartCoroutine(AI_Go(Squad, tar));
                                             }
                                         }
                                     }
                                 }
                                 else
                                 {
-                                    pl = un_t_t[UnityEngine.Random.Range(0, un_t_t.Length)].transform.position;
-                                    StartCoroutine(AI_Go(Squad, pl));
+                                    tar = untarget_objects[UnityEngine.Random.Range(0, untarget_objects.Length)].transform.position;
+                                    StartCoroutine(AI_Go(Squad, tar));
                                 }
                             }
                             else
@@ -1564,36 +1564,36 @@ public class Game : MonoBehaviour
                         }
                     }
                     else
-                    if (ene == 1 && pla >= 1)
+                    if (enemies_near == 1 && players_near >= 1)
                     {
                         if (Company == true && goal == 1)
                         {
-                            Vector3 pl = new Vector3(0, 0, 0);
-                            GameObject[] t_t = GameObject.FindGameObjectsWithTag("Target");
-                            GameObject[] un_t_t = GameObject.FindGameObjectsWithTag("Untarget");
-                            if (un_t_t.Length == 0)
+                            Vector3 tar = new Vector3(0, 0, 0);
+                            GameObject[] target_objects = GameObject.FindGameObjectsWithTag("Target");
+                            GameObject[] untarget_objects = GameObject.FindGameObjectsWithTag("Untarget");
+                            if (untarget_objects.Length == 0)
                             {
-                                for (int i = 0; i < t_t.Length; i++)
+                                for (int i = 0; i < target_objects.Length; i++)
                                 {
-                                    if (Vector2.Distance(t_t[i].transform.position, Squad.transform.position) < 4.5f)
+                                    if (Vector2.Distance(target_objects[i].transform.position, Squad.transform.position) < 4.5f)
                                     {
                                         StartCoroutine(AI_Deffence(Squad));
                                         break;
                                     }
                                     else
                                     {
-                                        if (i == t_t.Length - 1)
+                                        if (i == target_objects.Length - 1)
                                         {
-                                            pl = t_t[UnityEngine.Random.Range(0, t_t.Length)].transform.position;
-                                            StartCoroutine(AI_Go(Squad, pl));
+                                            tar = target_objects[UnityEngine.Random.Range(0, target_objects.Length)].transform.position;
+                                            StartCoroutine(AI_Go(Squad, tar));
                                         }
                                     }
                                 }
                             }
                             else
                             {
-                                pl = un_t_t[UnityEngine.Random.Range(0, un_t_t.Length)].transform.position;
-                                StartCoroutine(AI_Go(Squad, pl));
+                                tar = untarget_objects[UnityEngine.Random.Range(0, untarget_objects.Length)].transform.position;
+                                StartCoroutine(AI_Go(Squad, tar));
                             }
                         }
                         else
@@ -1602,7 +1602,7 @@ public class Game : MonoBehaviour
                             if ((turn_count < total_turn - 1 || a > 0) && Squad.shield == true)
                             {
                                 //убежать если есть нет то атаковать
-                                if (pla < 1)
+                                if (players_near < 1)
                                 {
                                     Vector3 pos_p = new Vector3(0, 0, 0);//позиция игрока
                                     for (int i = 0; i < Player.Length; i++)
@@ -1643,23 +1643,23 @@ public class Game : MonoBehaviour
                         Vector3 tar = new Vector3(0, 0, 0);
                         if (Company == true && goal == 1)
                         {
-                            GameObject[] t_t = GameObject.FindGameObjectsWithTag("Target");
-                            GameObject[] un_t_t = GameObject.FindGameObjectsWithTag("Untarget");
-                            if (un_t_t.Length == 0)
+                            GameObject[] target_objects = GameObject.FindGameObjectsWithTag("Target");
+                            GameObject[] untarget_objects = GameObject.FindGameObjectsWithTag("Untarget");
+                            if (untarget_objects.Length == 0)
                             {
 
-                                for (int i = 0; i < t_t.Length; i++)
+                                for (int i = 0; i < target_objects.Length; i++)
                                 {
-                                    if (Vector2.Distance(t_t[i].transform.position, Squad.transform.position) < 4.5f)
+                                    if (Vector2.Distance(target_objects[i].transform.position, Squad.transform.position) < 4.5f)
                                     {
                                         StartCoroutine(AI_Deffence(Squad));
                                         break;
                                     }
                                     else
                                     {
-                                        if (i == t_t.Length - 1)
+                                        if (i == target_objects.Length - 1)
                                         {
-                                            tar = t_t[UnityEngine.Random.Range(0, t_t.Length)].transform.position;
+                                            tar = target_objects[UnityEngine.Random.Range(0, target_objects.Length)].transform.position;
                                             StartCoroutine(AI_Go(Squad, tar));
                                         }
                                     }
@@ -1667,7 +1667,7 @@ public class Game : MonoBehaviour
                             }
                             else
                             {
-                                tar = un_t_t[UnityEngine.Random.Range(0, un_t_t.Length)].transform.position;
+                                tar = untarget_objects[UnityEngine.Random.Range(0, untarget_objects.Length)].transform.position;
                                 StartCoroutine(AI_Go(Squad, tar));
                             }
                         }
@@ -1727,13 +1727,13 @@ public class Game : MonoBehaviour
 
                 //метод окружения
                 Vector3 pos_p = new Vector3(0, 0, 0);//центр побочных
-                int b = 0;
-                Transform need_to_turn_scl = null;
+                int players_near = 0;
+                Transform routed = null;
                 for (int i = 0; i < around.Length; i++)
                 {
                     if (around[i].gameObject.tag == "Player")
                     {
-                        b += 1;
+                        players_near += 1;
                         pos_p.x += around[i].transform.position.x;
                         pos_p.y += around[i].transform.position.y;
                     }
@@ -1743,17 +1743,17 @@ public class Game : MonoBehaviour
                         {
                             if (UnityEngine.Random.Range(0, 100) > 50f + (AI_diff) / 2f)
                             {
-                                need_to_turn_scl = around[i].transform;
-                                print("восстановка отряда " + need_to_turn_scl);
+                                routed = around[i].transform;
+                                print("восстановка отряда " + routed);
                                 break;
                             }
                         }
                     }
 
                 }
-                if (b > 0)
+                if (players_near > 0)
                 {
-                    pos_p = new Vector3(pos_p.x / b, pos_p.y / b, 0);
+                    pos_p = new Vector3(pos_p.x / players_near, pos_p.y / players_near, 0);
                 }
                 else
                 {
@@ -1761,7 +1761,7 @@ public class Game : MonoBehaviour
                     {
                         if (Player[i].gameObject.tag == "Player")
                         {
-                            b += 1;
+                            players_near += 1;
                             pos_p.x += Player[i].transform.position.x;
                             pos_p.y += Player[i].transform.position.y;
                         }
@@ -1770,13 +1770,13 @@ public class Game : MonoBehaviour
                     pos_p = new Vector3(pos_p.x / Player.Length, pos_p.y / Player.Length, 0);
                 }
 
-                if (need_to_turn_scl == null)
+                if (routed == null)
                 {
                     StartCoroutine(AI_Flank(Squad, pos_p));
                 }
                 else
                 {
-                    StartCoroutine(AI_Go(Squad, need_to_turn_scl.position));
+                    StartCoroutine(AI_Go(Squad, routed.position));
                 }
 
             }
@@ -1792,26 +1792,26 @@ public class Game : MonoBehaviour
                     pos_p.y += Player[i].transform.position.y;
                 }
                 pos_p = new Vector3(pos_p.x / Player.Length, pos_p.y / Player.Length, 0);
-                Transform need_to_turn_scl = null;
+                Transform routed = null;
                 for (int i = 0; i < around.Length; i++)
                 {
                     if (around[i].gameObject.tag == "Retreat")
                     {
                         if (UnityEngine.Random.Range(0, 100) > 50f + (AI_diff) / 2f)
                         {
-                            need_to_turn_scl = around[i].transform;
-                            print("восстановка отряда " + need_to_turn_scl);
+                            routed = around[i].transform;
+                            print("восстановка отряда " + routed);
                             break;
                         }
                     }
                 }
-                if (need_to_turn_scl == null)
+                if (routed == null)
                 {
                     StartCoroutine(AI_Retreat(Squad, pos_p));
                 }
                 else
                 {
-                    StartCoroutine(AI_Go(Squad, need_to_turn_scl.position));
+                    StartCoroutine(AI_Go(Squad, routed.position));
                 }
             }
         }
@@ -2035,7 +2035,7 @@ public class Game : MonoBehaviour
                 if (Can_controll_cam == true)
                 {
                     // Camera movement 
-                    float distVer_2 = (startPos.x - touch.position.x);
+                    float distHor = (startPos.x - touch.position.x);
                     float distVer = (startPos.y - touch.position.y);
 
                     startPos = touch.position;
@@ -2049,16 +2049,16 @@ public class Game : MonoBehaviour
                         distVer = distVer * 0f;
                     }
 
-                    if (Cam_Obj.transform.localPosition.x >= (maxCamValue.x * (18.5f / cam.orthographicSize)) && distVer_2 > 0f)
+                    if (Cam_Obj.transform.localPosition.x >= (maxCamValue.x * (18.5f / cam.orthographicSize)) && distHor > 0f)
                     {
-                        distVer_2 = distVer_2 * 0f;
+                        distHor = distHor * 0f;
                     }
-                    if (Cam_Obj.transform.localPosition.x <= (-maxCamValue.x * (18.5f / cam.orthographicSize)) && distVer_2 < 0f)
+                    if (Cam_Obj.transform.localPosition.x <= (-maxCamValue.x * (18.5f / cam.orthographicSize)) && distHor < 0f)
                     {
-                        distVer_2 = distVer_2 * 0f;
+                        distHor = distHor * 0f;
                     }
 
-                    Cam_Obj.Translate(new Vector2((distVer_2 / w), (distVer / h)) * cam.orthographicSize * 3f);
+                    Cam_Obj.Translate(new Vector2((distHor / w), (distVer / h)) * cam.orthographicSize * 3f);
                 }
                 else
                 {
@@ -2106,19 +2106,19 @@ public class Game : MonoBehaviour
                                         Vector3 direct = new Vector3(Rot_Obj.localPosition.x, Rot_Obj.localPosition.y, 0) - new Vector3(NowPos.x, NowPos.y, 0);
 
                                         //определить направление
-                                        int x_set__s = 1;
+                                        int x_set = 1;
 
                                         if (NowPos.x < 0)
                                         {
-                                            x_set__s = 1;
+                                            x_set = 1;
                                         }
                                         else
                                         {
-                                            x_set__s = -1;
+                                            x_set = -1;
                                         }
                                         turn_now = true;
 
-                                        Squad_turn.Xset(x_set__s);
+                                        Squad_turn.Xset(x_set);
                                         Squad_turn.Force(swipeDistVertical, direct.normalized);
 
                                         Destroy(Rot_Obj.gameObject);
