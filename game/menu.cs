@@ -91,30 +91,30 @@ public class menu : MonoBehaviour {
     }
 
     public void StartBattleRandom() {
-        int companyUp = 8;
-        int count_pl = UnityEngine.Random.Range(5, companyUp + 1);
-        int count_els = count_pl;
-        if (count_pl <= 5) {
+        int max_squads = 8;
+        int count_en = UnityEngine.Random.Range(5, max_squads + 1);
+        int count_pl = count_en;
+        if (count_en <= 5) {
             PlayerPrefs.SetInt("size", 0);
         }
-        else if (count_pl > 5 && count_pl <= 7) {
+        else if (count_en > 5 && count_en <= 7) {
             PlayerPrefs.SetInt("size", 1);
         }
-        else if (count_pl > 7 && count_pl < 10) {
+        else if (count_en > 7 && count_en < 10) {
             PlayerPrefs.SetInt("size", 2);
         }
 
-        part_1v1_int_en[0] = UnityEngine.Random.Range(0, count_pl + 1);
-        count_pl -= part_1v1_int_en[0];
+        part_1v1_int_en[0] = UnityEngine.Random.Range(0, count_en + 1);
+        count_en -= part_1v1_int_en[0];
 
-        part_1v1_int_en[1] = UnityEngine.Random.Range(0, count_pl + 1);
-        count_pl -= part_1v1_int_en[1];
+        part_1v1_int_en[1] = UnityEngine.Random.Range(0, count_en + 1);
+        count_en -= part_1v1_int_en[1];
 
-        part_1v1_int_en[2] = UnityEngine.Random.Range(0, count_pl + 1);
-        count_pl -= part_1v1_int_en[2];
+        part_1v1_int_en[2] = UnityEngine.Random.Range(0, count_en + 1);
+        count_en -= part_1v1_int_en[2];
 
-        if (count_pl > 0) {
-            part_1v1_int_en[3] = count_pl;
+        if (count_en > 0) {
+            part_1v1_int_en[3] = count_en;
             part_1v1_int_en[4] = UnityEngine.Random.Range(0, 2);
         } else {
             part_1v1_int_en[3] = UnityEngine.Random.Range(0, 2);
@@ -126,13 +126,13 @@ public class menu : MonoBehaviour {
             part_1v1_int_en[4] = UnityEngine.Random.Range(0, 2);
         }
 
-        part_1v1_int_pl[0] = UnityEngine.Random.Range(0, count_els + 1);
-        count_els -= part_1v1_int_pl[0];
+        part_1v1_int_pl[0] = UnityEngine.Random.Range(0, count_pl + 1);
+        count_pl -= part_1v1_int_pl[0];
 
-        part_1v1_int_pl[1] = UnityEngine.Random.Range(0, count_els + 1);
-        count_els -= part_1v1_int_pl[1];
+        part_1v1_int_pl[1] = UnityEngine.Random.Range(0, count_pl + 1);
+        count_pl -= part_1v1_int_pl[1];
 
-        part_1v1_int_pl[2] = count_els;
+        part_1v1_int_pl[2] = count_pl;
 
         PlayerPrefs.SetInt("RandomBigProps", 1);
         PlayerPrefs.SetInt("RandomPos", 1);
@@ -162,12 +162,12 @@ public class menu : MonoBehaviour {
         for (int i = 0; i < part_1v1_int_pl.Length; i++) {
             count_pl += part_1v1_int_pl[i];
         }
-        int count_els = 0;
+        int count_en = 0;
         for (int i = 0; i < part_1v1_int_en.Length; i++) {
             
-            count_els +=part_1v1_int_en[i];
+            count_en +=part_1v1_int_en[i];
         }
-        if (count_pl > 0 && count_els > 0) {
+        if (count_pl > 0 && count_en > 0) {
 			for (int i = 0; i < part_1v1_int_en.Length; i++)
             {
 				PlayerPrefs.SetInt("en" + i, part_1v1_int_en[i]);
