@@ -77,8 +77,6 @@ namespace StandIn
             for (int i = 0; i < Math.Round(seconds / FrameTime); i++) Frame();
         }
 
-        internal static bool NextFrameHasFixedStep => fixedAccumulator + FrameTime * Time.timeScale >= 0.02 - 1e-6;
-
         /// <summary>The components of a type on the live objects, in the order the objects were made.</summary>
         internal static List<T> Live<T>() =>
             objects.Where(o => o.Live).SelectMany(o => o.components).OfType<T>().Where(c => !((Component)(object)c).destroyed).ToList();

@@ -53,8 +53,6 @@ namespace StandIn
                     Pinch(n[0]);
                     break;
                 case "key" when w.Length == 2 && w[1] == "escape":
-                    // The menu reads the key in FixedUpdate, so the key frame is one that has a physics step.
-                    for (int i = 0; i < 3 && !Engine.NextFrameHasFixedStep; i++) Engine.Frame();
                     Input.Feed(new Touch[0], KeyCode.Escape);
                     Engine.Frame();
                     break;
