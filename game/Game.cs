@@ -724,7 +724,8 @@ public class Game : MonoBehaviour
                     else
                     {
                         print(" спереди препятсвие - обход");
-                        //объезд препятсивя; with nothing in the way the target is out of reach, so go towards it
+                        //объезд препятсивя
+                        // With nothing in the way, the target is out of reach, so the squad goes towards it.
                         StartCoroutine(AI_Go(Squad, (obstacle != null ? obstacle : Targets[i]).transform.position));
                         break;
                     }
@@ -1598,7 +1599,8 @@ public class Game : MonoBehaviour
                         }
                         else
                         {
-                            //если до этого есть еще один ход, or AI_Deffence sent the shielded squad to attack from its shield
+                            //если до этого есть еще один ход
+                            // or AI_Deffence sent the shielded squad to attack from its shield.
                             if ((turn_count < total_turn - 1 || a > 0) && Squad.shield == true)
                             {
                                 //убежать если есть нет то атаковать
